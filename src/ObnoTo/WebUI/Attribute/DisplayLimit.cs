@@ -1,0 +1,14 @@
+using System;
+using System.Web.Mvc;
+using ObnoTo.Common;
+using ObnoTo.Logs;
+
+
+
+namespace ObnoTo.WebUI.Attribute
+{
+    /// <summary>
+    /// 是否允许显示
+    /// </summary>
+    public delegate bool IsDisplayLimit(string modelName, string itemName);
+}

@@ -1,0 +1,13 @@
+/*
+ * Marker attribute; with no AttributeUsage it may decorate any target.
+ */
+using System;
+namespace ObnoTo.WebUI.Attribute
+{
+    public class ModelSeach : System.Attribute
+    {
+        public ModelSeach()
+        {
+        }
+    }
+}
