@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ObnoTo.Common;
-using ObnoTo.Logs;
 
 namespace ObnoTo.WebUI
 {
@@ -203,7 +202,11 @@ namespace ObnoTo.WebUI
         /// <summary>
         /// 空的
         /// </summary>
-        Empty
+        Empty,
+        /// <summary>
+        /// 只读
+        /// </summary>
+        Readonly
     }
 
 

@@ -2,7 +2,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ObnoTo.Common;
-using ObnoTo.Logs;
 namespace ObnoTo.WebUI
 {
     /// <summary>

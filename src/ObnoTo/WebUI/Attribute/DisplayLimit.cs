@@ -1,7 +1,6 @@
 using System;
 using System.Web.Mvc;
 using ObnoTo.Common;
-using ObnoTo.Logs;
 
 
 

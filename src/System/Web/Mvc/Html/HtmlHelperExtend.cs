@@ -1,5 +1,4 @@
 using System.Web.Mvc;
-using ObnoTo.Logs;
 using ObnoTo.WebUI.DataSource;
 using ObnoTo.InfoValidate;
 using ObnoTo.Common;

@@ -61,7 +61,7 @@ namespace System.Web.Mvc.Html
                     case inputType.datebox:
                         retstr = htmlHelper.QDateTime<TModel>(inputName, inputValue, "yyyy-MM-dd").ToString();
                         return retstr;
-                    case inputType.datetimebox:
+                    case inputType.dateTimeBox:
                         retstr = htmlHelper.QDateTime<TModel>(inputName, inputValue, "yyyy-MM-dd HH:mm:ss").ToString();
                         return retstr;
                     case inputType.dateRang:

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Text;
 using ObnoTo.WebUI;
 using ObnoTo.WebUI.Attribute;
-using ObnoTo.WebUI.Exception;
 using ObnoTo.Common.MLanguage;
 
 namespace System.Web.Mvc.Html

@@ -17,7 +17,6 @@ using System.Web.Routing;
 using System.Web.Mvc;
 using ObnoTo.WebUI.DataSource;
 using ObnoTo.Common.Extension;
-using ObnoTo.Common.Util;
 
 namespace System.Web.Mvc.Html
 {

@@ -39,7 +39,7 @@ namespace System.Web.Mvc.Html
         {
             // Razor encodes plain strings written with @, so these results must be written raw to
             // render as tags.
-            return htmlHelper.DivEnd();
+            return DivEnd(htmlHelper);
         }
         private static string DivEnd(this HtmlHelper htmlHelper)
         {
