@@ -52,7 +52,7 @@ namespace System.Web.Mvc.Html
         public static string QTButtonSave(this HtmlHelper html,
           string Controller, string pAction, HasLimit limit, Boolean enable)
         {
-            return QButton.QTButtonBase(html, "save", Controller, pAction, string.Empty, IconCls.save, limit, true);
+            return QButton.QTButtonBase(html, "save", Controller, pAction, string.Empty, IconCls.save, limit, enable);
         }
 
         public static string QTButtonSave(this HtmlHelper html,

@@ -184,6 +184,7 @@ namespace System.Web.Mvc.Html
             try
             {
                 object panelModel = ObnoTo.WebUI.panelType.Empty;
+                htmlHelper.ViewContext.TempData.TryGetValue("panelType", out panelModel);
                 //这种外部定义的要读Model的Type
                 Type ModelType = typeof(TModel);
                 //读取属性名称
@@ -258,6 +259,7 @@ namespace System.Web.Mvc.Html
             try
             {
                 object panelModel = ObnoTo.WebUI.panelType.Empty;
+                htmlHelper.ViewContext.TempData.TryGetValue("panelType", out panelModel);
                 //读取属性名称
                 string name = expression.Name;
 
@@ -285,7 +287,7 @@ namespace System.Web.Mvc.Html
                     {
                         ObnoTo.WebUI.Attribute.HTMLInputBase p = (ObnoTo.WebUI.Attribute.HTMLInputBase)ps[0];
                         //必须填写
-                        if (p.Required && (ObnoTo.WebUI.panelType)panelModel != ObnoTo.WebUI.panelType.Readonly)
+                        if (p.Required && panelModel != null && (ObnoTo.WebUI.panelType)panelModel != ObnoTo.WebUI.panelType.Readonly)
                         {
                             retStr = "<span style=\"color:#FF0000\">*</span>" + col.DescriptionText;
                         }

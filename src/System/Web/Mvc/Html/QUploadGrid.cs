@@ -63,8 +63,11 @@ namespace System.Web.Mvc.Html
             StringBuilder sb = new StringBuilder();
             UploadGridModel model = new UploadGridModel();
             model.url = inputValue;
-            // The output is the hidden input followed by the grid table.
+            // The output is the upload and download buttons, the hidden input with the grid table,
+            // and the script that defines the grid's data variable and the buttons' functions.
+            sb.AppendLine(QUploadButton() + QDownloadButton());
             sb.AppendLine(createGrid(inputName, inputValue, propertyName));
+            sb.AppendLine(script(inputName, inputValue, propertyName));
             return sb.ToString();
         }
 
