@@ -74,4 +74,38 @@ namespace ObnoTo.WebUI.Tests
         [HTMLText(ReadOnly = true)]
         public string Month { get; set; }
     }
+
+    /// <summary>
+    /// A page model for the obsolete QCascade helpers, which read QMInputTypeAttribute.
+    /// </summary>
+    public class Region
+    {
+        [QMInputType(QMinputType.combobox)]
+        [HTMLInput(JsonUtl = "/Region/Provinces")]
+        public string Province { get; set; }
+
+        [QMInputType(QMinputType.combobox)]
+        [HTMLInput(JsonUtl = "/Region/Cities")]
+        public string City { get; set; }
+
+        [QMInputType(QMinputType.validateBox)]
+        public string Zip { get; set; }
+    }
+
+    /// <summary>
+    /// A row of the editable grid.
+    /// </summary>
+    public class OrderLine
+    {
+        [DGColumn(PrimaryKey = true, Hidden = true)]
+        public int LineId { get; set; }
+
+        [DGColumn(Editor = CellEditorType.combobox, required = true, Width = 80)]
+        [Description("产品")]
+        public string Product { get; set; }
+
+        [DGColumn(Editor = CellEditorType.numberbox, validType = "number", rowspan = 2)]
+        [Description("数量")]
+        public int Qty { get; set; }
+    }
 }
