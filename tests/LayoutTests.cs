@@ -83,16 +83,27 @@ namespace ObnoTo.WebUI.Tests
         }
 
         [Fact]
-        public void PropertyGridTabsAndTrees()
+        public void PropertyGridLoadsFromUrlAndReadsRowsBack()
         {
-            var html = Site.Html(new Person());
-            string grid = html.QPropertyGridView("pg", "/Config/Json");
+            string grid = Site.Html(new Person()).QPropertyGridView("pg", "/Config/Json");
             Assert.StartsWith("<table id=\"pg\" style=\"width:380px;\"></table>", grid);
             Assert.Contains("url: '/Config/Json' ,", grid);
             Assert.Contains("function getProGridIDpg(){", grid);
+        }
+
+        [Fact]
+        public void TabsOpenWithEncodedTitleAndClose()
+        {
+            var html = Site.Html(new Person());
             Assert.Equal("<div title=\"A&quot;B\" cache=\"false\" >", html.QTab("A\"B"));
             Assert.Equal("<div title=\"C\" cache=\"false\" >", html.QTabItem("C"));
             Assert.Equal("</div>", html.QTabItemEnd("C"));
+        }
+
+        [Fact]
+        public void TreesLoadFromUrlWithCheckboxesOrMenuClicks()
+        {
+            var html = Site.Html(new Person());
             Assert.Contains("checkbox: false,", html.QTreeView("dept", "/Dept/Tree", "true"));
             string tree = html.QTreeView("dept", "/Dept/Tree");
             Assert.StartsWith("<ul id=\"dept\"></ul>", tree);
