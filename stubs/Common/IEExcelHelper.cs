@@ -160,7 +160,7 @@ namespace ObnoTo.Common.ExcelOperation
             }
             dt.TableName = sheet.SheetName;
             Dictionary<int, string> map = new Dictionary<int, string>();
-            int headerRow = sheet.ColInfos.Count > 0 ? int.Parse(sheet.ColInfos[0].YPosition) - 1 : 0;
+            int headerRow = HeaderRow(sheet);
             IRow header = source.GetRow(headerRow);
             foreach (CellInfo col in sheet.ColInfos)
             {
@@ -271,7 +271,7 @@ namespace ObnoTo.Common.ExcelOperation
             ISheet sheet = workbook.CreateSheet(info.SheetName);
             List<CellInfo> cols = info.ColInfos;
             int firstCol = cols.Count > 0 ? CellReference.ConvertColStringToIndex(cols[0].XPosition) : 0;
-            int rowIndex = cols.Count > 0 ? int.Parse(cols[0].YPosition) - 1 : 0;
+            int rowIndex = HeaderRow(info);
             ICellStyle[] styles = new ICellStyle[cols.Count];
             for (int i = 0; formats != null && i < formats.Length && i < cols.Count; i++)
             {
@@ -317,6 +317,14 @@ namespace ObnoTo.Common.ExcelOperation
                 }
             }
             return sheet;
+        }
+
+        /// <summary>
+        /// 表头所在行（从0开始），即第一列的YPosition
+        /// </summary>
+        private static int HeaderRow(SheetInfo info)
+        {
+            return info.ColInfos.Count > 0 ? int.Parse(info.ColInfos[0].YPosition) - 1 : 0;
         }
 
         private static void ReadRows(ISheet sheet, int headerRow, DataTable dt, Dictionary<int, string> map)
