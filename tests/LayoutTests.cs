@@ -44,7 +44,7 @@ namespace ObnoTo.WebUI.Tests
             var html = Site.Html(new Member());
             string reload = QMCascade.QCascadeCombobox(html, m => m.Dept, m => m.Team, "");
             Assert.StartsWith("$(function () { $('#Dept').combobox( { ", reload);
-            Assert.Contains("kind=Team", reload);
+            Assert.Contains("var url = '/ComDict/GetComboboxItems?kind=Team&WithSpase=True&WithChildren=True&selectValue=' + rec.value", reload);
             Assert.Contains("$('#Team').combobox('reload', url)", reload);
             string label = QMCascade.QCascadeComboboxForLabel(html, m => m.Dept, "lbl", "/Dept/Name");
             Assert.Contains("url: \"/Dept/Name?Dept=\"+rec.value,", label);

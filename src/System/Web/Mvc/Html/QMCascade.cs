@@ -66,7 +66,7 @@ namespace System.Web.Mvc.Html
                            comboboxScript = att_combo.ComboxJsonDataUrl;
                        }
 
-                       sb.AppendLine(string.Format("var url = '{0}?selectValue=' + rec.value", comboboxScript, name));
+                       sb.AppendLine(string.Format("var url = '{0}&selectValue=' + rec.value", comboboxScript, name));
                        sb.AppendLine(string.Format("$('#{0}').combobox('reload', url)", targetname));
                    }
 
