@@ -44,7 +44,8 @@ namespace ObnoTo.WebUI.Tests
             {
                 url = "/u?a=1", pageCallBack = true, pagination = false, checkbox = false, singleSelect = true, POST = false,
                 ShowProgress = true, ActiveTab = false, propertyParameter = new Dictionary<string, string>() { { "fitColumns", "true" } },
-                ColumnList = new List<DGColumn>() { new DGColumn() { ColumnName = "Code", ColumnTitle = "编码", Width = 60 } }
+                ColumnList = new List<DGColumn>() { new DGColumn() { ColumnName = "Code", ColumnTitle = "编码", Width = 60 },
+                    new DGColumn() { ColumnName = "Memo", ColumnTitle = "备注", DisplayLength = 5 }, new DGColumn() { ColumnName = "No", ColumnTitle = "单号", LinkFunction = "open" } }
             };
             string html = Site.Html(new Person()).QDateGrid<Person>(model);
             Assert.Contains("ops.url = \"/u?a=1&callBack=true\";", html);
@@ -58,7 +59,11 @@ namespace ObnoTo.WebUI.Tests
             Assert.Contains("fitColumns:true,", html);
             Assert.Contains("{field: 'Code' ,title: '编码' ,align: 'left' ,width: 60 }", html);
             Assert.DoesNotContain("'Name'", html);
+            Assert.DoesNotContain("+value+", html);
+            Assert.Contains("return '<span title=\"'+String(value).replace(/&/g,'&amp;').replace(/</g,'&lt;').replace(/>/g,'&gt;').replace(/\"/g,'&quot;').replace(/'/g,'&#39;')+'\">'+String(v).replace(", html);
+            Assert.Contains("onclick=\" open('+String(JSON.stringify(String(value))).replace(", html);
             Assert.Contains("ops.url = \"/u?callBack=true\";", Site.Html(new Person()).QDateGrid<Person>(new QDGModel() { url = "/u", pageCallBack = true }));
+            Assert.Contains("pageNumber:1,pageSize:15\"", Site.Html(new Person()).QDateGrid<Person>(new QDGModel() { pagination = false, InitPageSize = null }));
             Assert.DoesNotContain("ops.url = \"/", Site.Html(new Person()).QDateGrid<Person>(new QDGModel() { url = "/u", ImmediateSearch = false }));
         }
 
@@ -80,17 +85,20 @@ namespace ObnoTo.WebUI.Tests
             {
                 Editable = true,
                 ColumnList = QGridView.GetColDefinitions(typeof(OrderLine)),
-                ComboBoxList = new Dictionary<string, Dictionary<string, string>>() { { "Product", new Dictionary<string, string>() { { "p1", "苹果" } } } }
+                ComboBoxList = new Dictionary<string, Dictionary<string, string>>() { { "Product", new Dictionary<string, string>() { { "p1", "苹果" }, { "p2", "O'Neil" } } } }
             };
             model.ColumnList.Add(new DGColumn() { ColumnTitle = "合计", colspan = 2 });
             string html = Site.Html(new OrderLine()).QDataGridEditable<OrderLine>("lines", model);
             Assert.StartsWith("<table id=\"lines\" cellspacing=\"0\" cellpadding=\"0\"></table>", html);
             Assert.Contains("$('#lines').datagrideditable({", html);
             Assert.Contains("editable:true,", html);
-            Assert.Contains("{field: 'Product',title: '产品',required: true,align: 'left',width: 80,editor:{type:'combobox', options:{required:true,valueField: 'id', textField: 'text', data:[{id:'p1',text:'苹果'}]}}}", html);
+            Assert.Contains("{field: 'Product',title: '产品',required: true,align: 'left',width: 80,editor:{type:'combobox', options:{required:true,valueField: 'id', textField: 'text', data:[{id:'p1',text:'苹果'},{id:'p2',text:'O" + System.Web.HttpUtility.JavaScriptStringEncode("'") + "Neil'}]}}}", html);
             Assert.Contains("{field: 'Qty',title: '数量',rowspan:2,validType:'number',align: 'left',width: 0,editor:{type:'numberbox', options:{required:false}}}", html);
             Assert.Contains("],\r\n[\r\n{title: '合计',colspan:2,align: 'left',width: 0,editor:{type:'text', options:{required:false}}}\r\n]", html.Replace(System.Environment.NewLine, "\r\n"));
             Assert.Contains("idField:'LineId',", html);
+            Assert.Contains("function Listlines(pageNumber)", html);
+            Assert.Contains("function getSelectKeylines()", html);
+            Assert.Contains("function getSelectColumnValueslines(columnName)", html);
         }
     }
 }

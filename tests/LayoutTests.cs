@@ -123,11 +123,13 @@ namespace ObnoTo.WebUI.Tests
             int download = html.IndexOf("onClick=\"DownloadFile()\"");
             int field = html.IndexOf("<input id=\"Files\" name=\"Files\" type=\"hidden\" value=\"[]\" />");
             int grid = html.IndexOf("<table id=\"files_UploadView\"");
-            int script = html.IndexOf("var files=[]");
+            int script = html.IndexOf("var files=JSON.parse('[]')");
             Assert.True(upload >= 0 && upload < download && download < field && field < grid && grid < script);
             Assert.Contains("function UploadFile(){", html);
             Assert.Contains("function DownloadFile(){", html);
             Assert.Contains("document.getElementById(\"Files\").value = JSON.stringify(files);", html);
+            string stored = Site.Html(new Person()).QUploadGridView("Files", "[{\"FileName\":\"</script><b>\"}]", "files");
+            Assert.Single(Regex.Matches(stored, "</script>"));
         }
     }
 }

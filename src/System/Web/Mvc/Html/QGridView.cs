@@ -20,7 +20,7 @@ namespace System.Web.Mvc.Html
 
         public static string QDateGrid<ModelT>(this HtmlHelper html, QDGModel model)
         {
-            string dataoption = string.Format("data-options=\"pageNumber:{0},pageSize:{1}\"", PageValue(model.pageNumber, "1"), PageValue(model.pageSize, model.InitPageSize));
+            string dataoption = string.Format("data-options=\"pageNumber:{0},pageSize:{1}\"", PageValue(model.pageNumber, "1"), PageValue(model.pageSize, PageValue(model.InitPageSize, "15")));
             StringBuilder stringB = new StringBuilder("<table id=\"QDateGrid\" cellspacing=\"0\" cellpadding=\"0\"" + dataoption + "></table>");
             stringB.AppendLine();
             List<string> frozenColumns = new List<string>();
@@ -257,6 +257,7 @@ namespace System.Web.Mvc.Html
                 stringB.AppendLine("\t\t\t\tfrozenColumns:[[ ");
                 stringB.AppendLine(model.checkbox ? "\t                {field:'ck',checkbox:true}, " : string.Empty);
                 stringB.AppendLine(frozenColumns[0].Count > 0 ? string.Join(",", frozenColumns[0].ToArray()) : string.Empty);
+                stringB.AppendLine(frozenColumns[1].Count > 0 ? "],[" + string.Join(",", frozenColumns[1].ToArray()) : string.Empty);
                 stringB.AppendLine("\t\t\t\t]],  ");
             }
             stringB.AppendLine("\t                columns: [");
@@ -294,7 +295,7 @@ namespace System.Web.Mvc.Html
             stringB.AppendLine("ops.view.oldOnBeforeRender = ops.view.onBeforeRender;ops.view.onBeforeRender = function(){ $.tabPages.beginDraw();ops.view.oldOnBeforeRender.apply(this, arguments);}");
             stringB.AppendLine("ops.view.oldOnAfterRender = ops.view.onAfterRender; ops.view.onAfterRender = function() { $.tabPages.endDraw();ops.view.oldOnAfterRender.apply(this, arguments);};");
             stringB.AppendLine("}) ");
-            stringB.AppendLine("function List(pageNumber) { ");
+            stringB.AppendLine("function List" + id + "(pageNumber) { ");
             stringB.AppendLine("if(pageNumber==null) {pageNumber=1;}");
             stringB.AppendLine("$('#" + id + "').datagrideditable('loading');");
             stringB.AppendLine(" $.ajax({ ");
@@ -318,7 +319,7 @@ namespace System.Web.Mvc.Html
 
             if (!string.IsNullOrEmpty(PrimaryID))
             {
-                stringB.AppendLine("       function getSelectKey(){ ");
+                stringB.AppendLine("       function getSelectKey" + id + "(){ ");
                 stringB.AppendLine("       var ids = []; ");
                 stringB.AppendLine("       var rows = $('#" + id + "').datagrideditable('getSelections');");
                 stringB.AppendLine("       for(var i=0;i<rows.length;i++){");
@@ -330,7 +331,7 @@ namespace System.Web.Mvc.Html
 
             if (!string.IsNullOrEmpty(PrimaryID))
             {
-                stringB.AppendLine("       function getSelectColumnValues(columnName){ ");
+                stringB.AppendLine("       function getSelectColumnValues" + id + "(columnName){ ");
                 stringB.AppendLine("       var ids = []; ");
                 stringB.AppendLine("       var rows = $('#" + id + "').datagrideditable('getSelections');");
                 stringB.AppendLine("       for(var i=0;i<rows.length;i++){");
@@ -437,7 +438,7 @@ namespace System.Web.Mvc.Html
                     List<string> colums = new List<string>();
 
                     colums.Add(string.Format("field: '{0}' ", cd.ColumnName));
-                    colums.Add(string.Format("title: '{0}' ", cd.ColumnTitle));
+                    colums.Add(string.Format("title: '{0}' ", HttpUtility.JavaScriptStringEncode(cd.ColumnTitle)));
                     if (cd.Sortable)
                     {
                         colums.Add("sortable: 'true' ");
@@ -454,7 +455,7 @@ namespace System.Web.Mvc.Html
 
                         if (cd.DisplayLength != 0)
                         {
-                            colums.Add("formatter:function(value,rec){if(value==null||value==\"\"){ return value } var v = parseLeng(value," + cd.DisplayLength + ");  if(v){ return '<span title=\"'+value+'\">'+v+'</span>';}}");
+                            colums.Add("formatter:function(value,rec){if(value==null||value==\"\"){ return value } var v = parseLeng(value," + cd.DisplayLength + ");  if(v){ return '<span title=\"'+" + HtmlEncodeScript("value") + "+'\">'+" + HtmlEncodeScript("v") + "+'</span>';}}");
                         }
 
                         if (!string.IsNullOrEmpty(cd.FormatDate))
@@ -474,11 +475,11 @@ namespace System.Web.Mvc.Html
 
                         if (!string.IsNullOrEmpty(cd.LinkFunction))
                         {
-                            colums.Add("formatter:function(value,rec){  return '<a href=\"#\" mce_href=\"#\"  onclick=\" " + cd.LinkFunction + "(\\''+value+'\\')\">'+ value+'</a>'; }");
+                            colums.Add("formatter:function(value,rec){  return '<a href=\"#\" mce_href=\"#\"  onclick=\" " + cd.LinkFunction + "('+" + HtmlEncodeScript("JSON.stringify(String(value))") + "+')\">'+ " + HtmlEncodeScript("value") + "+'</a>'; }");
                         }
                         if (cd.Linked)
                         {
-                            colums.Add("formatter:function(value,rec){  return '<a href=\"#\" mce_href=\"#\">'+ value+'</a>'; }");
+                            colums.Add("formatter:function(value,rec){  return '<a href=\"#\" mce_href=\"#\">'+ " + HtmlEncodeScript("value") + "+'</a>'; }");
                         }
                         if (cd.frozenColumns)
                         {
@@ -530,7 +531,7 @@ namespace System.Web.Mvc.Html
                     {
                         colums.Add(string.Format("field: '{0}'", cd.ColumnName));
                     }
-                    colums.Add(string.Format("title: '{0}'", cd.ColumnTitle));
+                    colums.Add(string.Format("title: '{0}'", HttpUtility.JavaScriptStringEncode(cd.ColumnTitle)));
                     if (cd.rowspan > 0)
                     {
                         colums.Add(string.Format("rowspan:{0}", cd.rowspan));
@@ -577,7 +578,7 @@ namespace System.Web.Mvc.Html
                                         List<string> items = new List<string>();
                                         foreach (var _item in cmb)
                                         {
-                                            items.Add("{id:'" + _item.Key + "',text:'" + _item.Value + "'}");
+                                            items.Add("{id:'" + HttpUtility.JavaScriptStringEncode(_item.Key) + "',text:'" + HttpUtility.JavaScriptStringEncode(_item.Value) + "'}");
                                         }
                                         editorStr.Append(string.Join(",", items));
                                         editorStr.Append("]");
@@ -592,7 +593,7 @@ namespace System.Web.Mvc.Html
 
                         if (cd.DisplayLength != 0)
                         {
-                            colums.Add("formatter:function(value,rec){ var v = parseLeng(value," + cd.DisplayLength + ");  if(v){ return '<span title=\"'+value+'\">'+v+'</span>';}}");
+                            colums.Add("formatter:function(value,rec){ var v = parseLeng(value," + cd.DisplayLength + ");  if(v){ return '<span title=\"'+" + HtmlEncodeScript("value") + "+'\">'+" + HtmlEncodeScript("v") + "+'</span>';}}");
                         }
                         if (!string.IsNullOrEmpty(cd.FormatDate))
                         {
@@ -607,7 +608,7 @@ namespace System.Web.Mvc.Html
 
                         if (!string.IsNullOrEmpty(cd.LinkFunction))
                         {
-                            colums.Add("formatter:function(value,rec){  return '<a href=\"#\" mce_href=\"#\"  onclick=\" " + cd.LinkFunction + "(\\''+value+'\\')\">'+ value+'</a>'; }");
+                            colums.Add("formatter:function(value,rec){  return '<a href=\"#\" mce_href=\"#\"  onclick=\" " + cd.LinkFunction + "('+" + HtmlEncodeScript("JSON.stringify(String(value))") + "+')\">'+ " + HtmlEncodeScript("value") + "+'</a>'; }");
                         }
                         if (cd.frozenColumns)
                         {
@@ -643,6 +644,14 @@ namespace System.Web.Mvc.Html
             if (int.TryParse(fallback, out n))
                 return n.ToString();
             return string.Empty;
+        }
+
+        /// <summary>
+        /// 脚本中把表达式的值转成可放进 HTML 文本和属性的字符串
+        /// </summary>
+        private static string HtmlEncodeScript(string expression)
+        {
+            return "String(" + expression + ").replace(/&/g,'&amp;').replace(/</g,'&lt;').replace(/>/g,'&gt;').replace(/\"/g,'&quot;').replace(/'/g,'&#39;')";
         }
 
         static string GetLanguageLabel(string labelID)

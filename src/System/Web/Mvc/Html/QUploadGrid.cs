@@ -100,16 +100,17 @@ namespace System.Web.Mvc.Html
         {
             StringBuilder sb = new StringBuilder();
             sb.AppendLine("<script type=\"text/javascript\">");
-            // inputValue is emitted as a script expression, so it must be JSON array text; for
-            // Files and [] this writes var Files=[].
-            sb.AppendLine(string.Format("var {0}={1}", propertyName, inputValue));
+            // inputValue must be JSON array text; it is written as a script string and parsed, so
+            // for Files and [] this writes var Files=JSON.parse('[]').
+            sb.AppendLine(string.Format("var {0}=JSON.parse('{1}')", propertyName, HttpUtility.JavaScriptStringEncode(inputValue)));
             sb.AppendLine("function formatOper(val,row,index){");
             sb.AppendLine("    return '<a href=\"#\" onclick=\"RemoveFileInfo('+index+')\">删除</a>'");
             sb.AppendLine("}");
             sb.AppendLine("function UploadFile(){");
             // The dialog is expected to return a two-item array holding the file name and the
-            // stored path.
+            // stored path; nothing is added when it is closed without an upload.
             sb.AppendLine("    var fileInfo = window.showModalDialog(\"/File/UploadGenericFile\", \"\", \"dialogHeight: 200px; dialogWidth: 400px; center: Yes; help: Yes;status: Yes;\");");
+            sb.AppendLine("    if (fileInfo == null) return;");
             sb.AppendLine("    var filename = fileInfo[0];");
             sb.AppendLine("    var time = getNowFormatDate();");
             // The path comes back encoded; %3a and %5c are turned back into a colon and a
@@ -149,7 +150,7 @@ namespace System.Web.Mvc.Html
             // name and path go into the query string passed to submitByButton.
             sb.AppendLine("    if (row == null) MSI(\"错误\", \"请选择要下载的文件\");");
             sb.AppendLine("    else {");
-            sb.AppendLine("        var url = \"/File/DownloadGenericFile?fileName=\" + row.FileName + \"&filePath=\" + row.FilePath;");
+            sb.AppendLine("        var url = \"/File/DownloadGenericFile?fileName=\" + encodeURIComponent(row.FileName) + \"&filePath=\" + encodeURIComponent(row.FilePath);");
             sb.AppendLine("        submitByButton(url);");
             sb.AppendLine("    }");
             sb.AppendLine("}");
