@@ -109,6 +109,7 @@ namespace ObnoTo.WebUI.Tests
             Assert.Equal("Tom", Cell(sheet, 2, 0));
             Assert.Equal("2000-01-02 00:00:00", Cell(sheet, 2, 1));
             Assert.Null(sheet.GetRow(2).GetCell(2));
+            Assert.Equal(new[] { dir + "ExcelConfig.xml" }, Directory.GetFiles(dir));
         }
 
         [Fact]
@@ -142,6 +143,7 @@ namespace ObnoTo.WebUI.Tests
             ISheet byLayout = Sheet(tool.GetExcelFileResult(layout, "names.xls", Users(new object[] { "Ann", "1", "" })).FileContents, "Names");
             Assert.Equal("名字", Cell(byLayout, 0, 0));
             Assert.Equal("Ann", Cell(byLayout, 1, 0));
+            Assert.Equal(new[] { dir + "ExcelConfig.xml" }, Directory.GetFiles(dir));
 
             DataSet ds = new DataSet();
             ds.Tables.Add(Users(new object[] { "Tom", "30", "" }));
@@ -263,6 +265,8 @@ namespace ObnoTo.WebUI.Tests
             Assert.Equal(expected, new IEFileToolSU().GetExcelFileContentTempModel("x.xls", "up.xlsx", out count));
             Assert.Equal(1, count);
             Assert.Equal(new[] { dir + "ExcelConfig.xml" }, Directory.GetFiles(dir));
+            upload = Book("up.xls", new[] { "上传" });
+            Assert.Equal(File.ReadAllBytes(upload), new IEFileToolSU().GetExcelFileContentTempModel("up.xls", "", out count));
         }
 
         [Fact]

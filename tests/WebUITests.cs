@@ -19,6 +19,7 @@ namespace ObnoTo.WebUI.Tests
         public string Name { get; set; }
         public int Age { get; set; }
         public string Memo { get; set; }
+        public DateTime? Since { get; set; }
         public string Fixed { get { return "f"; } }
     }
 
@@ -108,13 +109,14 @@ namespace ObnoTo.WebUI.Tests
         [Fact]
         public void GetModelTakesFormThenHiddenTwinThenQueryString()
         {
-            Request request = new Request(new NameValueCollection() { { "Name", "Tom" }, { "Age_HID", "30" } },
+            Request request = new Request(new NameValueCollection() { { "Name", "Tom" }, { "Age_HID", "30" }, { "Since", "2020-01-02" } },
                 new NameValueCollection() { { "Id", "7" }, { "Name", "Query" } });
             Filter model = UiBindHelper.GetModel<Filter>(request);
             Assert.Equal("Tom", model.Name);
             Assert.Equal(30, model.Age);
             Assert.Equal(7, model.Id);
             Assert.Null(model.Memo);
+            Assert.Equal(new DateTime(2020, 1, 2), model.Since);
             Assert.Throws<FormatException>(() => UiBindHelper.GetModel<Filter>(new Request(new NameValueCollection() { { "Age", "x" } }, new NameValueCollection())));
         }
 

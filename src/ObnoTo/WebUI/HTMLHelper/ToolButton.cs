@@ -53,10 +53,13 @@ namespace ObnoTo.WebUI.HTMLHelper
         public static string GetButtonText(string value)
         {
             // An empty table triggers loading, so a file whose Buttons element has no children is
-            // read again on every call.
-            if (_toolButton.Count == 0)
+            // read again on every call; the lock lets one request fill the table at a time.
+            lock (_toolButton)
             {
-                SetToolButton();
+                if (_toolButton.Count == 0)
+                {
+                    SetToolButton();
+                }
             }
             string returnSTr = string.Empty;
             // For value "save" the label looked up is BUTTON_SAVE, since GetLanguageLabel

@@ -69,6 +69,7 @@ namespace ObnoTo.WebUI.Util
                     stream.Close();
                 }
                 System.GC.Collect(); //释放文件所占的空间
+                System.IO.File.Delete(tempFileName);
 
                 FileContentResult result = null;
 
@@ -84,6 +85,7 @@ namespace ObnoTo.WebUI.Util
                         result = new FileContentResult(buffer, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
                         break;
                     default:
+                        result = new FileContentResult(buffer, "application/octet-stream");
                         break;
                 }
                 result.FileDownloadName = HttpUtility.UrlEncode(fileName, Encoding.UTF8);
@@ -135,6 +137,7 @@ namespace ObnoTo.WebUI.Util
                     stream.Close();
                 }
                 System.GC.Collect(); //释放文件所占的空间
+                System.IO.File.Delete(tempFileName);
 
                 FileContentResult result = null;
 
@@ -150,6 +153,7 @@ namespace ObnoTo.WebUI.Util
                         result = new FileContentResult(buffer, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
                         break;
                     default:
+                        result = new FileContentResult(buffer, "application/octet-stream");
                         break;
                 }
                 result.FileDownloadName = HttpUtility.UrlEncode(fileName, Encoding.UTF8);
@@ -193,6 +197,7 @@ namespace ObnoTo.WebUI.Util
                         result = new FileContentResult(buffer, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
                         break;
                     default:
+                        result = new FileContentResult(buffer, "application/octet-stream");
                         break;
                 }
                 result.FileDownloadName = HttpUtility.UrlEncode(fileName, Encoding.UTF8);

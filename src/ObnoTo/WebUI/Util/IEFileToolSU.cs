@@ -159,13 +159,15 @@ namespace ObnoTo.WebUI.Util
 
             // CreateExcel runs first and returns an empty path when dCheck rejects the data;
             // File.OpenRead("") then throws ArgumentException, so a failed check reaches the
-            // caller as an exception. The temp file is not deleted after reading.
-            using (FileStream fs = System.IO.File.OpenRead(CreateExcel(colInfos, dt, info, dCheck)))
+            // caller as an exception. The temp file is deleted after reading.
+            string tempFilePath = CreateExcel(colInfos, dt, info, dCheck);
+            using (FileStream fs = System.IO.File.OpenRead(tempFilePath))
             {
                 fileContent = new byte[fs.Length];
                 fs.Read(fileContent, 0, fileContent.Length);
                 fs.Close();
             }
+            System.IO.File.Delete(tempFilePath);
             // The xlsx MIME type matches CreateExcel, which always forces a .xlsx extension.
             FileContentResult fcr = new FileContentResult(fileContent, "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
             // info.FileName already carries the .xlsx suffix because CreateExcel updates the same
@@ -255,13 +257,15 @@ namespace ObnoTo.WebUI.Util
             byte[] fileContent;
            
 
-            // The edited template copy is read into memory and left in the temp folder.
-            using (FileStream fs = System.IO.File.OpenRead(CreateExcel(tempFileName, edit)))
+            // The edited template copy is read into memory and then deleted.
+            string tempFilePath = CreateExcel(tempFileName, edit);
+            using (FileStream fs = System.IO.File.OpenRead(tempFilePath))
             {
                 fileContent = new byte[fs.Length];
                 fs.Read(fileContent, 0, fileContent.Length);
                 fs.Close();
             }
+            System.IO.File.Delete(tempFilePath);
             // Uses the legacy Excel MIME type whatever the template's extension.
             FileContentResult fcr = new FileContentResult(fileContent, "application/vnd.ms-excel");
             // downloadFileName is used as given, so it must carry its own extension.
@@ -345,8 +349,8 @@ namespace ObnoTo.WebUI.Util
 
 
         /// <summary>
-        /// Returns the bytes of a copy of a template that must already be in TempFolderPath, then
-        /// deletes both the copy and the template.
+        /// Returns the bytes of a copy of a template (fileName when TemplateFile is empty) that must
+        /// already be in TempFolderPath, then deletes the copy and TemplateFile.
         /// </summary>
         public byte[] GetExcelFileContentTempModel(string fileName,string TemplateFile,out int count)
         {
@@ -364,9 +368,9 @@ namespace ObnoTo.WebUI.Util
                 }
                
                 IEExcelHelper helper = new IEExcelHelper();
-                // The source is always TempFolderPath + TemplateFile, so the template must sit in
-                // the temp folder, not in IEExcelHelper.FilePath.
-                System.IO.File.Copy(TempFolderPath + TemplateFile, saveFilePath);
+                // The source is TempFolderPath + TemplateFile, or + fileName without a template
+                // name, so the file must sit in the temp folder, not in IEExcelHelper.FilePath.
+                System.IO.File.Copy(TempFolderPath + (string.IsNullOrEmpty(TemplateFile) ? fileName : TemplateFile), saveFilePath);
                 // count is always 1 on a normal return.
                 count = 1;
                 using (FileStream fs = System.IO.File.OpenRead(saveFilePath))

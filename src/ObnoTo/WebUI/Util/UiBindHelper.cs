@@ -106,10 +106,11 @@ namespace ObnoTo.WebUI.Util
                     object v;
                     if (va != null)
                     {
-                        // Convert.ChangeType turns the text into the property type, for example
-                        // "42" into 42 for an int. Text that does not parse, including an empty
-                        // string, throws FormatException, which ends the whole binding.
-                        v = Convert.ChangeType(va, p.PropertyType); //将类型转换
+                        // Convert.ChangeType turns the text into the property type (the underlying
+                        // type for a nullable one), for example "42" into 42 for an int or int?.
+                        // Text that does not parse, including an empty string, throws
+                        // FormatException, which ends the whole binding.
+                        v = Convert.ChangeType(va, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType); //将类型转换
                     }
                     else
                     {
