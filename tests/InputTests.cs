@@ -65,9 +65,10 @@ namespace ObnoTo.WebUI.Tests
             string readOnly = html.QReadOnlyTextboxFor(m => m.Name);
             Assert.Contains("readOnly=\"readOnly\"", readOnly);
             Assert.Contains("value=\"Tom\"", readOnly);
-            string area = html.QTextArea("Name", "x", new Dictionary<string, object>());
+            string area = html.QTextArea("Name", "x", new Dictionary<string, object>() { { "class", "big" }, { "style", "color:red" } });
             Assert.StartsWith("<textarea", area);
             Assert.Contains("validType=\"length[0,20]\"", area);
+            Assert.Contains("style=\"width:120px;color:red\"", area);
             Assert.Contains("type=\"password\"", html.QPassWord("Name", "p"));
             Assert.Contains("class=\"easyui-combotree\"", html.QComboTree("Name", "", null));
             Assert.Equal("<input class=\"easyui-datebox\" editable=\"false\" id=\"Birthday_Begin\" name=\"Birthday\" type=\"text\"></input>-<input class=\"easyui-datebox\" editable=\"false\" id=\"Birthday_End\" name=\"Birthday\" type=\"text\"></input>",
@@ -130,8 +131,8 @@ namespace ObnoTo.WebUI.Tests
             Assert.Contains("class=\"easyui-numberbox\"", html.QMNumber("Price", "1"));
             string readOnly = html.QMReadOnlyTextboxFor(m => m.Code);
             Assert.Contains("readOnly=\"readOnly\"", readOnly);
-            Assert.Contains("class=\"validatebox-readonly;easyui-validatebox\"", readOnly);
-            Assert.Contains("class=\"validatebox-readonly;easyui-validatebox\"", html.QMText("Month", "m"));
+            Assert.Contains("class=\"validatebox-readonly easyui-validatebox\"", readOnly);
+            Assert.Contains("class=\"validatebox-readonly easyui-validatebox\"", html.QMText("Month", "m"));
             Assert.Contains("value=\"2021-02-03\"", html.QMDateTime<Member, DateTime>("Day", "2021-02-03", "yyyy-MM-dd").ToString());
             Assert.Contains("type=\"password\"", html.QMPassWord("Code", "x", null));
             Assert.Contains("id=\"Day_End\"", html.QMDateRangeFor(m => m.Day));
@@ -140,9 +141,10 @@ namespace ObnoTo.WebUI.Tests
         [Fact]
         public void HtmlAttributesArePrefixedToTheInputsOwn()
         {
-            string html = Site.Html(member).QMeasyUIInputFor(m => m.Code, new Dictionary<string, object>() { { "class", "big " }, { "title", "t" } }).ToString();
+            string html = Site.Html(member).QMeasyUIInputFor(m => m.Code, new Dictionary<string, object>() { { "class", "big" }, { "title", "t" } }).ToString();
             Assert.Contains("class=\"big easyui-validatebox\"", html);
             Assert.Contains("title=\"t\"", html);
+            Assert.Contains("value=\"x\"", Site.Html(member).QMText("Note", "x"));
         }
     }
 }

@@ -16,6 +16,7 @@ namespace ObnoTo.WebUI.Tests
             Assert.Equal(Star + "编码", Site.Html(new Member(), panelType.Add).QMV(m => m.Code));
             Assert.Equal("编码", Site.Html(new Member(), panelType.Readonly).QMV(m => m.Code));
             Assert.Equal("编码", Site.Html(new Member(), panelType.Readonly).QMV(typeof(Member).GetProperty("Code")));
+            Assert.Equal(Star + "编码", Site.Html(new Member()).QMV(m => m.Code));
         }
 
         [Fact]
@@ -33,6 +34,7 @@ namespace ObnoTo.WebUI.Tests
             Assert.Equal("生日", html.QV(m => m.Birthday));
             Assert.Equal("", html.QV(m => m.Name, (model, item) => model != "Person" || item != "Name"));
             Assert.Equal("姓名", Site.Html(new Person(), panelType.Readonly).QV(m => m.Name));
+            Assert.Equal(Star + "姓名", Site.Html(new Person()).QV(m => m.Name));
         }
 
         [Fact]

@@ -15,6 +15,7 @@ namespace ObnoTo.WebUI.Tests
             var html = Site.Html(new Person() { Name = "Tom" });
             Assert.Equal("<div title=\"查询条件\" data-options=\"region:'north',border:false\" split=\"true\" style=\"height:80px;padding:10px\">", html.QPSeach(80, true));
             Assert.Equal(panelType.Seach, html.ViewContext.TempData["panelType"]);
+            Assert.StartsWith("<div title=\"部门\"", html.QPSeach(80, true, "部门"));
             Assert.Equal("<div id=\"EditMainPanel\" split=\"false\" data-options=\"region:'north',border:false\" style=\"height:100px;padding:10px\" >", html.QPEditMain(100));
             Assert.Equal(panelType.Empty, html.ViewContext.TempData["panelType"]);
             Assert.Equal("<div id=\"EditPanel\" title=\"编辑\" data-options=\"region:'center',border:false\" >", html.QPEdit("编辑", panelType.Update));
@@ -60,6 +61,8 @@ namespace ObnoTo.WebUI.Tests
             string reload = QCascade.QCascadeCombobox(html, m => m.Province, m => m.City, "");
             Assert.Contains("var url = '/Region/Cities?selectValue=' + rec.value", reload);
             Assert.Contains("$('#City').combobox('reload', url)", reload);
+            Assert.Contains("var url = '/Region/Cities?selectValue=' + rec.value", QCascade.QCascadeCombobox(html, m => m.County, m => m.City, ""));
+            Assert.Contains("var url = '?selectValue=' + rec.value", QCascade.QCascadeCombobox(html, m => m.Province, m => m.County, ""));
             string value = QCascade.QCascadeCombobox(html, m => m.Province, m => m.Zip, "/Region/Zip");
             Assert.Contains("url: \"/Region/Zip?Province=\"+rec.value,", value);
             Assert.Contains("$('#Zip').attr('value',data);", value);
@@ -78,7 +81,7 @@ namespace ObnoTo.WebUI.Tests
             Assert.Contains("<td><input checked=\"checked\" class=\"c\" name=\"color\" type=\"checkbox\" value=\"g\" />&nbsp; 绿</td></tr><tr align=\"left\">", grid);
             Assert.EndsWith("</tbody></table></div>", grid);
             string lines = html.CheckBoxList("color", items, "S", 2).ToHtmlString();
-            Assert.Equal(3, Regex.Matches(lines, "<table><tr align=\"left\"><input").Count);
+            Assert.Equal(3, Regex.Matches(lines, "<table><tr align=\"left\"><td><input[^<]*&nbsp;&nbsp;&nbsp; .</td></tr></table>").Count);
             Assert.DoesNotContain("checked", lines);
         }
 
@@ -109,6 +112,7 @@ namespace ObnoTo.WebUI.Tests
             Assert.StartsWith("<ul id=\"dept\"></ul>", tree);
             Assert.Contains("checkbox: true,url: '/Dept/Tree',", tree);
             Assert.Contains("function getTreeIDdept(){", tree);
+            Assert.Contains("function getTreeTextdept(){", tree);
             string menu = html.QSubMenuTree("menu", "/Menu/Json", "/User/List", "deptId", "page: 1");
             Assert.Contains("document.getElementById(\"deptId\").value = node.id;", menu);
             Assert.Contains("$(\"#defaultUser\").load(\"/User/List\", {", menu);

@@ -73,6 +73,10 @@ namespace ObnoTo.WebUI.Tests
 
         [HTMLText(ReadOnly = true)]
         public string Month { get; set; }
+
+        public string Note { get; set; }
+
+        public Person Owner { get; set; }
     }
 
     /// <summary>
@@ -90,6 +94,9 @@ namespace ObnoTo.WebUI.Tests
 
         [QMInputType(QMinputType.validateBox)]
         public string Zip { get; set; }
+
+        [QMInputType(QMinputType.combobox)]
+        public string County { get; set; }
     }
 
     /// <summary>

@@ -56,6 +56,9 @@ namespace ObnoTo.WebUI.Tests
             Assert.Contains("<a id=\"NameBtn\"", html);
             Assert.Contains("_setAutoComplete('/Percept/GetPerceptData?kind=Dept&paramList=DeptId|none|Year','Name','',function (data) {picked(data);});", html);
             Assert.Contains("_showAutoComplete('/Percept/ShowPerceptData?kind=Dept&paramList=DeptId|none|Year','Name','',function (data) {picked(data);});", html);
+            string nested = Site.Html(new Member() { Owner = new Person() }).QPerceptTextboxFor(m => m.Owner.Name, "Dept", null).ToHtmlString();
+            Assert.Contains("<a id=\"Owner_NameBtn\"", nested);
+            Assert.Contains("$(\"#Owner_NameBtn\").on(\"click\"", nested);
         }
 
         [Fact]
@@ -65,7 +68,8 @@ namespace ObnoTo.WebUI.Tests
             {
                 KeyId = "Code", KeyValue = "K1", IsOndblclick = true, ps = new RouteValueDictionary() { { "deptId", 5 } }
             };
-            string html = Site.Html(new Member() { Code = "2024-03-15" }).QMPerceptTextboxFor(m => m.Code, "ComYearMonth", param).ToHtmlString();
+            string html = Site.Html(new Member() { Code = "2024-03-15" }).QMPerceptTextboxFor(m => m.Code, "ComYearMonth", param, new { @class = "big" }).ToHtmlString();
+            Assert.Contains("class=\"big easyui-validatebox\"", html);
             Assert.Contains("id=\"_CodeForDisplay\" name=\"_CodeForDisplay\"", html);
             Assert.Contains("value=\"2024-03\"", html);
             Assert.Contains("ondblclick=\"_showAutoComplete(&#39;/Percept/Select?kind=ComYearMonth&#39;", html);

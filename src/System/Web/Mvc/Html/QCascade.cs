@@ -78,17 +78,13 @@ namespace System.Web.Mvc.Html
                     QMInputTypeAttribute finput = (QMInputTypeAttribute)objs1[0];
                     object[] objs2 = futherProperty.GetCustomAttributes(typeof(HTMLInput), true);
                     string jUrl = string.Empty;
-                    // This branch reads the target's HTMLInput attribute, which must be present.
-                    // It uses that attribute's JsonUtl only when the source property also has
-                    // HTMLInput; otherwise the URL is empty and the reload goes to ?selectValue=
-                    // alone.
+                    // This branch uses the JsonUtl of the target's HTMLInput attribute; without that
+                    // attribute the URL is empty and the reload goes to ?selectValue= alone.
                     if (finput.DataType == QMinputType.combobox)
                     {
-                        HTMLInput hinput = (HTMLInput)objs2[0];
-                        object[] Selfobjs = firstProperty.GetCustomAttributes(typeof(HTMLInput), true);
-                        if (Selfobjs.Length > 0)
+                        if (objs2.Length > 0)
                         {
-                            jUrl = hinput.JsonUtl;
+                            jUrl = ((HTMLInput)objs2[0]).JsonUtl;
                         }
                         // With JsonUtl U, choosing an item with value 5 reloads the target from
                         // U?selectValue=5.

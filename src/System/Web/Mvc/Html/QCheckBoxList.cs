@@ -49,11 +49,11 @@ namespace System.Web.Mvc.Html
             {
                 if (strType == "S")
                 {
-                    sb.Append("<table><tr align=\"left\">");
+                    sb.Append("<table><tr align=\"left\"><td>");
                 }
                 else if (i == intColumns)
                 {
-                    sb.Append("</tr><tr align=\"left\"><td><label>");
+                    sb.Append("</tr><tr align=\"left\"><td>");
                     i = 0;
                 }
                 else
@@ -79,7 +79,7 @@ namespace System.Web.Mvc.Html
 
                 if (strType == "S")
                 {
-                    sb.Append("&nbsp;&nbsp;&nbsp; " + helper.Encode(item.Text) + "</td></tr>");
+                    sb.Append("&nbsp;&nbsp;&nbsp; " + helper.Encode(item.Text) + "</td></tr></table>");
                 }
                 else
                 {

@@ -60,7 +60,7 @@ namespace System.Web.Mvc.Html
                    {
                        HTMLCombobox att_combo = (HTMLCombobox)attrsourcecombo[0];
 
-                       object[] attrtargetcombo = sourceproperty.GetCustomAttributes(typeof(HTMLInputBase), true);
+                       object[] attrtargetcombo = targetproperty.GetCustomAttributes(typeof(HTMLInputBase), true);
                        if (attrtargetcombo.Length > 0)
                        {
                            comboboxScript = att_combo.ComboxJsonDataUrl;

@@ -33,7 +33,7 @@ namespace System.Web.Mvc.Html
             {
                 object panelModel = ObnoTo.WebUI.panelType.Empty; //未定义情况下让整个界面是可修改的
                 //读取panelModel
-                htmlHelper.ViewContext.TempData.TryGetValue("panelType", out panelModel);
+                panelModel = htmlHelper.ViewContext.TempData["panelType"] ?? panelModel;
                 //这种外部定义的要读Model的Type
                 Type ModelType = typeof(TModel);
                 //读取属性名称
@@ -119,7 +119,7 @@ namespace System.Web.Mvc.Html
             {
                 object panelModel = ObnoTo.WebUI.panelType.Empty; //未定义情况下让整个界面是可修改的
                 //读取panelModel
-                htmlHelper.ViewContext.TempData.TryGetValue("panelType", out panelModel);
+                panelModel = htmlHelper.ViewContext.TempData["panelType"] ?? panelModel;
                 //读取属性名称
                 string name = expression.Name;
 
@@ -184,7 +184,7 @@ namespace System.Web.Mvc.Html
             try
             {
                 object panelModel = ObnoTo.WebUI.panelType.Empty;
-                htmlHelper.ViewContext.TempData.TryGetValue("panelType", out panelModel);
+                panelModel = htmlHelper.ViewContext.TempData["panelType"] ?? panelModel;
                 //这种外部定义的要读Model的Type
                 Type ModelType = typeof(TModel);
                 //读取属性名称
@@ -259,7 +259,7 @@ namespace System.Web.Mvc.Html
             try
             {
                 object panelModel = ObnoTo.WebUI.panelType.Empty;
-                htmlHelper.ViewContext.TempData.TryGetValue("panelType", out panelModel);
+                panelModel = htmlHelper.ViewContext.TempData["panelType"] ?? panelModel;
                 //读取属性名称
                 string name = expression.Name;
 

@@ -146,7 +146,7 @@ namespace System.Web.Mvc.Html
                 }
 
                 string easyuiclassString = string.Format(@"easyui-{0}", easyuiClass.validatebox);
-                htmlAttributes.Add("class", easyuiclassString);
+                htmlAttributes["class"] = easyuiclassString;
                 PropertyInfo getProperty = m.GetProperty(inputName);
                 string strStyle = "";
                 if (getProperty != null)
@@ -174,7 +174,7 @@ namespace System.Web.Mvc.Html
                         }
 
 
-                        htmlAttributes.Add("style", strStyle);
+                        htmlAttributes["style"] = strStyle + (htmlAttributes.ContainsKey("style") ? htmlAttributes["style"] : null);
                         if (inputAttr.required && curPanelType != null && (ObnoTo.WebUI.panelType)curPanelType != ObnoTo.WebUI.panelType.Empty)
                         {
                             htmlAttributes.Add("required", string.Format("true"));
@@ -1259,7 +1259,7 @@ namespace System.Web.Mvc.Html
         /// <returns></returns>
         public static string QMPassWord<TModel>(this HtmlHelper<TModel> htmlHelper, string inputName, object inputValue, IDictionary<string, object> htmlAttributes)
         {
-            TagBuilder tb = htmlHelper.QMeasyUIInput<TModel>(inputName, inputValue == null ? "" : inputValue.ToString(), QMinputType.password);
+            TagBuilder tb = htmlHelper.QMeasyUIInput<TModel>(inputName, inputValue == null ? "" : inputValue.ToString(), QMinputType.password, htmlAttributes);
             return tb.ToString();
         }
         #endregion
@@ -1380,14 +1380,9 @@ namespace System.Web.Mvc.Html
                 }
                 System.Text.StringBuilder strDataOption = new System.Text.StringBuilder();
                 PropertyInfo getProperty = m.GetProperty(inputName);
-                if (getProperty != null)
+                object[] attrs = getProperty == null ? null : getProperty.GetCustomAttributes(typeof(HTMLInputBase), true);
+                if (attrs != null && attrs.Length > 0)
                 {
-                    object[] attrs = getProperty.GetCustomAttributes(typeof(HTMLInputBase), true);
-                    if (attrs == null || attrs.Length == 0)
-                    {
-                        return tb;
-                    }
-
                     HTMLInputBase inputAttr = (HTMLInputBase)attrs[0];
                     if (inputAttr.Width > 0)
                     {
@@ -1581,7 +1576,7 @@ namespace System.Web.Mvc.Html
                     {
                         if (tb.Attributes.Keys.Any(p => p == attr.Key))
                         {
-                            tb.Attributes[attr.Key] = attr.Value + tb.Attributes[attr.Key];
+                            tb.Attributes[attr.Key] = attr.Value + (attr.Key == "class" ? " " : attr.Key == "style" ? ";" : "") + tb.Attributes[attr.Key];
                         }
                     }
                     tb.MergeAttributes(htmlAttributes);
@@ -1593,12 +1588,12 @@ namespace System.Web.Mvc.Html
                     {
                         if (tb.Attributes["class"].IndexOf("easyui-combobox") < 0)
                         {
-                            tb.Attributes["class"] = "validatebox-readonly;" + tb.Attributes["class"];
+                            tb.Attributes["class"] = "validatebox-readonly " + tb.Attributes["class"];
                         }
                     }
                     else
                     {
-                        tb.Attributes.Add("class", "validatebox-readonly;");
+                        tb.Attributes.Add("class", "validatebox-readonly");
                     }
                 }
 

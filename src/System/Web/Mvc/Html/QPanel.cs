@@ -43,7 +43,10 @@ namespace System.Web.Mvc.Html
 
                 StringBuilder sb = new StringBuilder(("<div"));
 
-                title = GetLanguageLabel("SearchTitle");
+                if (string.IsNullOrEmpty(title))
+                {
+                    title = GetLanguageLabel("SearchTitle");
+                }
                 if (string.IsNullOrEmpty(title))
                 {
                     title = SeachTitle;

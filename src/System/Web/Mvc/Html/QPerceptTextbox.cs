@@ -186,7 +186,7 @@ namespace System.Web.Mvc.Html
 
             sb.AppendFormat("            _setAutoComplete('{0}','{1}','{2}',{3});", smdataurl, textBoxName, DataExpressionName, JsCallback);//自动提示
             sb.AppendLine();
-            sb.AppendLine("$(\"#" + textBoxName + "Btn\").on(\"click\",function(){" + QMPtbShowButtonClick + "});"); //按钮事件
+            sb.AppendLine("$(\"#" + TagBuilder.CreateSanitizedId(textBoxName + "Btn") + "\").on(\"click\",function(){" + QMPtbShowButtonClick + "});"); //按钮事件
 
 
             sb.AppendLine(@"        }); ");
@@ -218,7 +218,7 @@ namespace System.Web.Mvc.Html
                 "<tr><td>");
             s.Append(trb.ToString());
             s.Append("</td>");
-            s.Append("<td><a " + "id=\"" + textBoxName + "Btn\"" + " href=\"#\" plain=\"true\" iconCls=\"icon-search\" style=\" margin-bottom:5px\"><img " + "src=../Content/themes/icons/search.png " + " style=\" margin-bottom:-3px;margin-left:5px;border:0; \"   /></a></td>");
+            s.Append("<td><a " + "id=\"" + TagBuilder.CreateSanitizedId(textBoxName + "Btn") + "\"" + " href=\"#\" plain=\"true\" iconCls=\"icon-search\" style=\" margin-bottom:5px\"><img " + "src=../Content/themes/icons/search.png " + " style=\" margin-bottom:-3px;margin-left:5px;border:0; \"   /></a></td>");
             s.Append("</tr></table>" + sb.ToString());
 
 
@@ -302,7 +302,7 @@ namespace System.Web.Mvc.Html
             {
                 foreach (var p in param.ps)
                 {
-                    sb.AppendFormat("&{0}={1}", p.Key, p.Value);
+                    sb.AppendFormat("&{0}={1}", p.Key, Uri.EscapeDataString(Convert.ToString(p.Value)));
                 }
             }
 
@@ -374,14 +374,14 @@ namespace System.Web.Mvc.Html
             }
 
 
-            // For keys the input tag already has, the caller's value is written directly in front
-            // of the tag's own value. MergeAttributes then keeps these combined values and only
-            // adds the caller's other keys.
+            // For keys the input tag already has, the caller's value is written in front of the
+            // tag's own value, joined by a space for class and a ';' for style. MergeAttributes
+            // then keeps these combined values and only adds the caller's other keys.
             foreach (var attr in htmlAttributes)
             {
                 if (trb.Attributes.Keys.Any(p => p == attr.Key))
                 {
-                    trb.Attributes[attr.Key] = attr.Value + trb.Attributes[attr.Key];
+                    trb.Attributes[attr.Key] = attr.Value + (attr.Key == "class" ? " " : attr.Key == "style" ? ";" : "") + trb.Attributes[attr.Key];
                 }
             }
 

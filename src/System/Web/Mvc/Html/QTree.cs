@@ -119,8 +119,9 @@ namespace System.Web.Mvc.Html
             stringBuilder.AppendLine("  } ");
 
 
-            // Returns the checked node texts joined by ':', in the same order as the ids above.
-            stringBuilder.AppendLine("  function getTreeText(){ ");
+            // Returns the checked node texts joined by ':', in the same order as the ids above;
+            // its name ends with treeName too, e.g. getTreeTextdeptTree.
+            stringBuilder.AppendLine("  function getTreeText" + treeName + "(){ ");
             stringBuilder.AppendLine(string.Format("  var nodes = $('#{0}').tree('getChecked'); ", treeName));
             stringBuilder.AppendLine("  var s = ''; ");
             stringBuilder.AppendLine("  for(var i=0; i<nodes.length; i++){ ");
