@@ -48,6 +48,7 @@ namespace ObnoTo.WebUI.Tests
             string empty = Site.Html(person, panelType.Empty).QC(m => m.Operation);
             Assert.StartsWith("<select editable=\"false\" id=\"Operation\" name=\"Operation\"><option value=\"\"></option><option selected=\"true\" value=\"save\">保存</option><option value=\"create\">新增</option>", empty);
             Assert.Contains("<option value=\"close\">关闭</option></select>", empty);
+            Assert.Contains("<option value=\"\"></option>", Site.Html(person).QC(m => m.Operation));
             string add = Site.Html(person, panelType.Add).QC(m => m.Operation);
             Assert.Contains("required=\"true\"", add);
             Assert.DoesNotContain("<option value=\"\">", add);

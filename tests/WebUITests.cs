@@ -117,6 +117,7 @@ namespace ObnoTo.WebUI.Tests
             Assert.Equal(7, model.Id);
             Assert.Null(model.Memo);
             Assert.Equal(new DateTime(2020, 1, 2), model.Since);
+            Assert.Null(UiBindHelper.GetModel<Filter>(new Request(new NameValueCollection() { { "Since", "" } }, new NameValueCollection())).Since);
             Assert.Throws<FormatException>(() => UiBindHelper.GetModel<Filter>(new Request(new NameValueCollection() { { "Age", "x" } }, new NameValueCollection())));
         }
 

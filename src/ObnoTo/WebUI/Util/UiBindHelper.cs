@@ -107,10 +107,11 @@ namespace ObnoTo.WebUI.Util
                     if (va != null)
                     {
                         // Convert.ChangeType turns the text into the property type (the underlying
-                        // type for a nullable one), for example "42" into 42 for an int or int?.
-                        // Text that does not parse, including an empty string, throws
-                        // FormatException, which ends the whole binding.
-                        v = Convert.ChangeType(va, Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType); //将类型转换
+                        // type for a nullable one), for example "42" into 42 for an int or int?; an
+                        // empty string gives null for a nullable type. Other text that does not
+                        // parse throws FormatException, which ends the whole binding.
+                        Type nullableOf = Nullable.GetUnderlyingType(p.PropertyType);
+                        v = nullableOf != null && va.ToString() == "" ? null : Convert.ChangeType(va, nullableOf ?? p.PropertyType); //将类型转换
                     }
                     else
                     {

@@ -515,7 +515,7 @@ namespace System.Web.Mvc.Html
                 if (attrs.Length > 0)
                 {
                     object curPanelType = ObnoTo.WebUI.panelType.Empty;
-                    htmlHelper.ViewContext.TempData.TryGetValue("panelType", out curPanelType);
+                    curPanelType = htmlHelper.ViewContext.TempData["panelType"] ?? curPanelType;
                     HTMLInput inputAttr = (HTMLInput)attrs[0];
 
                     Dictionary<string, string> ddic = new Dictionary<string, string>();
