@@ -59,12 +59,7 @@ namespace System.Web.Mvc.Html
                    if (writeattr.TagType == QMinputType.combobox)
                    {
                        HTMLCombobox att_combo = (HTMLCombobox)attrsourcecombo[0];
-
-                       object[] attrtargetcombo = targetproperty.GetCustomAttributes(typeof(HTMLInputBase), true);
-                       if (attrtargetcombo.Length > 0)
-                       {
-                           comboboxScript = att_combo.ComboxJsonDataUrl;
-                       }
+                       comboboxScript = att_combo.ComboxJsonDataUrl;
 
                        sb.AppendLine(string.Format("var url = '{0}&selectValue=' + rec.value", comboboxScript, name));
                        sb.AppendLine(string.Format("$('#{0}').combobox('reload', url)", targetname));

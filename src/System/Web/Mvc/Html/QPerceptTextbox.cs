@@ -110,6 +110,8 @@ namespace System.Web.Mvc.Html
             // This text is the input id used in every generated script call and the prefix of the
             // button id, e.g. m => m.DeptCode gives DeptCode and DeptCodeBtn.
             string textBoxName = ExpressionHelper.GetExpressionText(expression);
+            // 按钮id，嵌套属性的点号换成下划线
+            string buttonId = TagBuilder.CreateSanitizedId(textBoxName + "Btn");
 
             // MyDataGeter is static state shared by every call, so rendering fails until it has
             // been assigned.
@@ -186,7 +188,7 @@ namespace System.Web.Mvc.Html
 
             sb.AppendFormat("            _setAutoComplete('{0}','{1}','{2}',{3});", smdataurl, textBoxName, DataExpressionName, JsCallback);//自动提示
             sb.AppendLine();
-            sb.AppendLine("$(\"#" + TagBuilder.CreateSanitizedId(textBoxName + "Btn") + "\").on(\"click\",function(){" + QMPtbShowButtonClick + "});"); //按钮事件
+            sb.AppendLine("$(\"#" + buttonId + "\").on(\"click\",function(){" + QMPtbShowButtonClick + "});"); //按钮事件
 
 
             sb.AppendLine(@"        }); ");
@@ -218,7 +220,7 @@ namespace System.Web.Mvc.Html
                 "<tr><td>");
             s.Append(trb.ToString());
             s.Append("</td>");
-            s.Append("<td><a " + "id=\"" + TagBuilder.CreateSanitizedId(textBoxName + "Btn") + "\"" + " href=\"#\" plain=\"true\" iconCls=\"icon-search\" style=\" margin-bottom:5px\"><img " + "src=../Content/themes/icons/search.png " + " style=\" margin-bottom:-3px;margin-left:5px;border:0; \"   /></a></td>");
+            s.Append("<td><a " + "id=\"" + buttonId + "\"" + " href=\"#\" plain=\"true\" iconCls=\"icon-search\" style=\" margin-bottom:5px\"><img " + "src=../Content/themes/icons/search.png " + " style=\" margin-bottom:-3px;margin-left:5px;border:0; \"   /></a></td>");
             s.Append("</tr></table>" + sb.ToString());
 
 
