@@ -23,22 +23,6 @@ namespace System.Web.Mvc.Html
    public static class QButton
     {
 
-        private static HasLimit noLimit;
-
-        private static HasLimit empty;
-
-        private static HasLimit save;
-
-        private static HasLimit add;
-
-        private static HasLimit update;
-
-        private static HasLimit delete;
-
-        private static HasLimit search;
-
-        private static HasLimit RemoveDuplicate;
-
         /// <summary>
         /// With an empty controller name the final builder takes the controller from the view being
         /// rendered, so the link points to pAction on that same controller.
@@ -145,7 +129,6 @@ namespace System.Web.Mvc.Html
         public static string QTButtonDelete(this HtmlHelper html,
         string pAction, HasLimit limit)
         {
-            string tempcontroller = ((ControllerContext)html.ViewContext).Controller.ToString();
             return QButton.QTButtonDelete(html, string.Empty, pAction, string.Empty, limit);
         }
 
@@ -307,11 +290,6 @@ namespace System.Web.Mvc.Html
                 return QButton.QTButton(html, pButtonName, Controller, pAction, imgPath, pButtonType, pFunction, limit, true);
             }
 
-            catch (NullReferenceException ex)
-            {
-                throw ex;
-
-            }
             catch (Exception ex)
             {
                 throw ex;
@@ -327,11 +305,6 @@ namespace System.Web.Mvc.Html
                 return QButton.QTButton(html, pButtonName, Controller, pAction, imgPath, pButtonType, pFunction, limit, true);
             }
 
-            catch (NullReferenceException ex)
-            {
-                throw ex;
-
-            }
             catch (Exception ex)
             {
                 throw ex;
@@ -373,13 +346,13 @@ namespace System.Web.Mvc.Html
                 // a controller name, even when the caller passed none.
                 if (string.IsNullOrEmpty(Controller))
                 {
-                    string strt4 = ((ControllerContext)html.ViewContext).Controller.ToString();
-                    int i4 = ((ControllerContext)html.ViewContext).Controller.ToString().LastIndexOf('.');
+                    string typeName = html.ViewContext.Controller.ToString();
+                    int lastDot = typeName.LastIndexOf('.');
                     // Controller.ToString() gives the controller's full type name, so for
                     // "App.Controllers.UserController" the last-dot index yields
                     // ".UserController". Removing "Controller" and the dot leaves "User". If the
                     // name has no dot, LastIndexOf returns -1 and Substring throws.
-                    Controller = strt4.Substring(i4, strt4.Length - i4).Replace("Controller", string.Empty).Replace(".", "");
+                    Controller = typeName.Substring(lastDot, typeName.Length - lastDot).Replace("Controller", string.Empty).Replace(".", "");
                 }
 
                 // The delegate gets the resolved controller and the action. A false result hides
@@ -389,7 +362,7 @@ namespace System.Web.Mvc.Html
                     return string.Empty;
                 }
 
-                if ((int)(pButtonType) == (int)(ButtonType.Link))
+                if (pButtonType == ButtonType.Link)
                 {
                     String strTempHref = string.Empty;
                     // Both names present gives a root-relative route, e.g. "User" and "Save"
@@ -431,7 +404,7 @@ namespace System.Web.Mvc.Html
                 // an EasyUI icon class, e.g. "save" gives "icon-save".
                 if(!string.IsNullOrWhiteSpace(imgPath)&&imgPath != "empty")
                 {
-                    tagBuilder.MergeAttribute("IconCls", string.Format("icon-{0}", imgPath.ToString()));
+                    tagBuilder.MergeAttribute("IconCls", string.Format("icon-{0}", imgPath));
                 }
                 
 
@@ -449,11 +422,6 @@ namespace System.Web.Mvc.Html
                 // TagBuilder renders the opening tag with all merged attributes, the inner HTML
                 // and the closing tag as one string, ready to write into the view.
                 return tagBuilder.ToString();
-            }
-            catch (NullReferenceException ex)
-            {
-                throw ex;
-
             }
             catch (Exception ex)
             {
