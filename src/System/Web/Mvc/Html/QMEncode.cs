@@ -71,9 +71,7 @@ namespace System.Web.Mvc.Html
                     ObnoTo.WebUI.Attribute.Description col = (ObnoTo.WebUI.Attribute.Description)columns[0];
                     if (ps.Length == 0)
                     {
-                        retStr = col.description;
-
-                        retStr = !string.IsNullOrEmpty(languageLabel) ? languageLabel : retStr;
+                        retStr = !string.IsNullOrEmpty(languageLabel) ? languageLabel : col.description;
                     }
                     else
                     {
@@ -81,23 +79,16 @@ namespace System.Web.Mvc.Html
                         //要运行的页面不为空且必须填写
                         if (p.required && panelModel != null && (ObnoTo.WebUI.panelType)panelModel != ObnoTo.WebUI.panelType.Readonly)
                         {
-                            string tmpStr = col.description;
-                            retStr = !string.IsNullOrEmpty(languageLabel) ? languageLabel : tmpStr;
+                            retStr = !string.IsNullOrEmpty(languageLabel) ? languageLabel : col.description;
                             retStr = "<span style=\"color:#FF0000\">*</span>" + retStr;
                         }
                         else
                         {
-                            retStr = col.description;
-
-                            retStr = !string.IsNullOrEmpty(languageLabel) ? languageLabel : retStr;
+                            retStr = !string.IsNullOrEmpty(languageLabel) ? languageLabel : col.description;
                         }
                     }
                 }
                 return retStr;
-            }
-            catch (NullReferenceException nullEx)
-            {
-                throw nullEx;
             }
             catch (Exception ex)
             {
@@ -159,10 +150,6 @@ namespace System.Web.Mvc.Html
                 }
                 return retStr;
             }
-            catch (NullReferenceException nullEx)
-            {
-                throw nullEx;
-            }
             catch (Exception ex)
             {
                 throw ex;
@@ -214,8 +201,7 @@ namespace System.Web.Mvc.Html
                     ObnoTo.WebUI.Attribute.QMDescription col = (ObnoTo.WebUI.Attribute.QMDescription)columns[0];
                     if (ps.Length == 0)
                     {
-                        retStr = col.DescriptionText;
-                        retStr = !string.IsNullOrEmpty(languageLabel) ? languageLabel : retStr;
+                        retStr = !string.IsNullOrEmpty(languageLabel) ? languageLabel : col.DescriptionText;
                     }
                     else
                     {
@@ -223,22 +209,16 @@ namespace System.Web.Mvc.Html
                         //要运行的页面不为空且必须填写
                         if (p.Required && panelModel != null && (ObnoTo.WebUI.panelType)panelModel != ObnoTo.WebUI.panelType.Readonly)
                         {
-                            string tmpStr = col.DescriptionText;
-                            retStr = !string.IsNullOrEmpty(languageLabel) ? languageLabel : tmpStr;
+                            retStr = !string.IsNullOrEmpty(languageLabel) ? languageLabel : col.DescriptionText;
                             retStr = "<span style=\"color:#FF0000\">*</span>" + retStr;
                         }
                         else
                         {
-                            retStr = col.DescriptionText;
-                            retStr = !string.IsNullOrEmpty(languageLabel) ? languageLabel : retStr;
+                            retStr = !string.IsNullOrEmpty(languageLabel) ? languageLabel : col.DescriptionText;
                         }
                     }
                 }
                 return retStr;
-            }
-            catch (NullReferenceException nullEx)
-            {
-                throw nullEx;
             }
             catch (Exception ex)
             {
@@ -299,10 +279,6 @@ namespace System.Web.Mvc.Html
                 }
                 return retStr;
             }
-            catch (NullReferenceException nullEx)
-            {
-                throw nullEx;
-            }
             catch (Exception ex)
             {
                 throw ex;
@@ -320,9 +296,7 @@ namespace System.Web.Mvc.Html
             {
                 return "";
             }
-            string languagelabel = "";
-            languagelabel = ObnoTo.Common.MLanguage.LanguageHelper.Instance.Language.GetItem(labelID.ToUpper());
-            return languagelabel;
+            return ObnoTo.Common.MLanguage.LanguageHelper.Instance.Language.GetItem(labelID.ToUpper());
         }
 
         /// <summary>
@@ -337,9 +311,7 @@ namespace System.Web.Mvc.Html
             {
                 return "";
             }
-            string languagelabel = "";
-            languagelabel = ObnoTo.Common.MLanguage.LanguageHelper.Instance.Language.GetItem(labelID.ToUpper());
-            return languagelabel;
+            return ObnoTo.Common.MLanguage.LanguageHelper.Instance.Language.GetItem(labelID.ToUpper());
         }
     }
 
@@ -354,15 +326,13 @@ namespace System.Web.Mvc.Html
         public static string BarCode128(this HtmlHelper htmlHelper, string str, int CodeSize)
         {
             TagBuilder tagBuilder = new TagBuilder("span");
-            tagBuilder.MergeAttribute("style", string.Format("font-family:'Code 128'; font-size:{0}px", CodeSize.ToString()));
+            tagBuilder.MergeAttribute("style", string.Format("font-family:'Code 128'; font-size:{0}px", CodeSize));
             tagBuilder.SetInnerText(Get128CodeString(str));
             return tagBuilder.ToString();
         }
 
         private static string Get128CodeString(string inputData)
         {
-            string retStr;
-
             int checksum = 104;
             for (int i = 0; i < inputData.Length; i++)
             {
@@ -379,9 +349,8 @@ namespace System.Web.Mvc.Html
             else
                 checksum += 100;
 
-            retStr = Convert.ToChar(204) + inputData + Convert.ToChar(checksum)  //結尾 Stop
+            return Convert.ToChar(204) + inputData + Convert.ToChar(checksum)  //結尾 Stop
                 + Convert.ToChar(206);
-            return retStr;
         }
     }
 }
