@@ -48,9 +48,9 @@ namespace System.Web.Mvc.Html
                 // Type.GetProperty then returns null and the next call throws, so both expressions
                 // must name direct properties of TModel.
                 string firstName = ExpressionHelper.GetExpressionText(expression);
-                string futherName = ExpressionHelper.GetExpressionText(targetExpression);
+                string targetName = ExpressionHelper.GetExpressionText(targetExpression);
                 PropertyInfo firstProperty = type.GetProperty(firstName);                         //被属性连接，发起方
-                PropertyInfo futherProperty = type.GetProperty(futherName);                         //被属性连接，接受方
+                PropertyInfo targetProperty = type.GetProperty(targetName);                         //被属性连接，接受方
                 object[] objs = firstProperty.GetCustomAttributes(typeof(QMInputTypeAttribute), true);
                 // A property without QMInputTypeAttribute passes; only a property marked with a
                 // type other than combobox throws.
@@ -72,11 +72,11 @@ namespace System.Web.Mvc.Html
 
                 // The target's QMInputTypeAttribute decides the branch; TProperty ties both
                 // expressions to the same property type.
-                object[] objs1 = futherProperty.GetCustomAttributes(typeof(QMInputTypeAttribute), true);
+                object[] objs1 = targetProperty.GetCustomAttributes(typeof(QMInputTypeAttribute), true);
                 if (objs1.Length > 0)
                 {
                     QMInputTypeAttribute finput = (QMInputTypeAttribute)objs1[0];
-                    object[] objs2 = futherProperty.GetCustomAttributes(typeof(HTMLInput), true);
+                    object[] objs2 = targetProperty.GetCustomAttributes(typeof(HTMLInput), true);
                     string jUrl = string.Empty;
                     // This branch uses the JsonUtl of the target's HTMLInput attribute; without that
                     // attribute the URL is empty and the reload goes to ?selectValue= alone.
@@ -88,8 +88,8 @@ namespace System.Web.Mvc.Html
                         }
                         // With JsonUtl U, choosing an item with value 5 reloads the target from
                         // U?selectValue=5.
-                        sb.AppendLine(string.Format("var url = '{0}?selectValue=' + rec.value", jUrl, firstName));
-                        sb.AppendLine(string.Format("$('#{0}').combobox('reload', url)", futherName));
+                        sb.AppendLine(string.Format("var url = '{0}?selectValue=' + rec.value", jUrl));
+                        sb.AppendLine(string.Format("$('#{0}').combobox('reload', url)", targetName));
                     }
                     else if (!string.IsNullOrEmpty(Url))
                     {
@@ -101,12 +101,11 @@ namespace System.Web.Mvc.Html
                         sb.AppendLine(" dataType: \"json\",");
                         sb.AppendLine(" data: {");
                         sb.AppendLine();
-                        // With an empty argument array and no placeholders, AppendFormat appends
-                        // the text unchanged; the posted body carries the record's id, value and
-                        // text.
-                        sb.AppendFormat(" selectID:  rec.id,", new object[0]);
-                        sb.AppendFormat(" selectValue:  rec.value,", new object[0]);
-                        sb.AppendFormat(" selectText:  rec.text", new object[0]);
+                        // With no arguments and no placeholders, AppendFormat appends the text
+                        // unchanged; the posted body carries the record's id, value and text.
+                        sb.AppendFormat(" selectID:  rec.id,");
+                        sb.AppendFormat(" selectValue:  rec.value,");
+                        sb.AppendFormat(" selectText:  rec.text");
 
                         sb.AppendLine(" },");
                         sb.AppendLine("     success: function(data) {");
@@ -114,7 +113,7 @@ namespace System.Web.Mvc.Html
 
                         // Sets the target element's value attribute to the reply when the reply is
                         // truthy.
-                        sb.AppendFormat("   $('#{0}').attr('value',data); ", futherName);
+                        sb.AppendFormat("   $('#{0}').attr('value',data); ", targetName);
 
                         sb.AppendLine("    }");
                         sb.AppendLine(" }");
@@ -179,9 +178,9 @@ namespace System.Web.Mvc.Html
                 sb.AppendLine(" dataType: \"json\",");
                 sb.AppendLine(" data: {");
                 sb.AppendLine();
-                sb.AppendFormat(" selectID:  rec.id,", new object[0]);
-                sb.AppendFormat(" selectValue:  rec.value,", new object[0]);
-                sb.AppendFormat(" selectText:  rec.text", new object[0]);
+                sb.AppendFormat(" selectID:  rec.id,");
+                sb.AppendFormat(" selectValue:  rec.value,");
+                sb.AppendFormat(" selectText:  rec.text");
 
                 sb.AppendLine(" },");
                 sb.AppendLine("     success: function(data) {");
@@ -252,9 +251,9 @@ namespace System.Web.Mvc.Html
                 sb.AppendLine(" dataType: \"json\",");
                 sb.AppendLine(" data: {");
                 sb.AppendLine();
-                sb.AppendFormat(" selectID:  rec.id,", new object[0]);
-                sb.AppendFormat(" selectValue:  rec.value,", new object[0]);
-                sb.AppendFormat(" selectText:  rec.text", new object[0]);
+                sb.AppendFormat(" selectID:  rec.id,");
+                sb.AppendFormat(" selectValue:  rec.value,");
+                sb.AppendFormat(" selectText:  rec.text");
 
                 sb.AppendLine(" },");
                 sb.AppendLine("     success: function(data) {");

@@ -52,16 +52,12 @@ namespace System.Web.Mvc.Html
 
                    HTMLInputBase writeattr = (HTMLInputBase)attrtarget[0];
 
-                   object[] attrsourcecombo = targetproperty.GetCustomAttributes(typeof(HTMLInputBase), true);
-
                    // 处理属性
-                   string comboboxScript = string.Empty;
                    if (writeattr.TagType == QMinputType.combobox)
                    {
-                       HTMLCombobox att_combo = (HTMLCombobox)attrsourcecombo[0];
-                       comboboxScript = att_combo.ComboxJsonDataUrl;
+                       string comboboxUrl = ((HTMLCombobox)writeattr).ComboxJsonDataUrl;
 
-                       sb.AppendLine(string.Format("var url = '{0}&selectValue=' + rec.value", comboboxScript, name));
+                       sb.AppendLine(string.Format("var url = '{0}&selectValue=' + rec.value", comboboxUrl));
                        sb.AppendLine(string.Format("$('#{0}').combobox('reload', url)", targetname));
                    }
 
