@@ -13,9 +13,7 @@ namespace System.Web.Mvc.Html
 
         public static string QLinkButtonHtml(string buttonName, string actionFunc)
         {
-            string str = "";
-            str = string.Format("<a href='#' onclick='{0}'>{1}</a>", actionFunc, buttonName);
-            return str;
+            return string.Format("<a href='#' onclick='{0}'>{1}</a>", actionFunc, buttonName);
         }
 
         public static string QDateGrid<ModelT>(this HtmlHelper html, QDGModel model)
@@ -211,7 +209,7 @@ namespace System.Web.Mvc.Html
                 stringB.AppendLine("       var ids = []; ");
                 stringB.AppendLine("       var rows = $('#QDateGrid').datagrid('getSelections');");
                 stringB.AppendLine("       for(var i=0;i<rows.length;i++){");
-                stringB.AppendLine(string.Format("       \tids.push(rows[i][columnName]);"));
+                stringB.AppendLine("       \tids.push(rows[i][columnName]);");
                 stringB.AppendLine("       }");
                 stringB.AppendLine("       return ids.join(':');");
                 stringB.AppendLine("\t}");
@@ -240,8 +238,8 @@ namespace System.Web.Mvc.Html
             stringB.AppendLine("\t\t\t\tcheckOnSelect: false,");
             stringB.AppendLine("\t\t\t\tselectOnCheck: false,");
             string PrimaryID = GetColumsForEditable(typeof(ModelT), ref frozenColumns, ref Columns, model);
-            stringB.AppendLine(string.Format("pagination: false,"));
-            stringB.AppendLine(string.Format("rownumbers: false,"));
+            stringB.AppendLine("pagination: false,");
+            stringB.AppendLine("rownumbers: false,");
             stringB.AppendLine("remoteSort: false, ");
             stringB.AppendLine(string.Format("idField:'{0}', ", PrimaryID));
             if (model.propertyParameter != null)
@@ -335,7 +333,7 @@ namespace System.Web.Mvc.Html
                 stringB.AppendLine("       var ids = []; ");
                 stringB.AppendLine("       var rows = $('#" + id + "').datagrideditable('getSelections');");
                 stringB.AppendLine("       for(var i=0;i<rows.length;i++){");
-                stringB.AppendLine(string.Format("       \tids.push(rows[i][columnName]);"));
+                stringB.AppendLine("       \tids.push(rows[i][columnName]);");
                 stringB.AppendLine("       }");
                 stringB.AppendLine("       return ids.join(':');");
                 stringB.AppendLine("\t}");
@@ -378,11 +376,10 @@ namespace System.Web.Mvc.Html
         public static List<DGColumn> GetALLColDefinitions(Type t)
         {
             List<DGColumn> colDefList = new List<DGColumn>();
-            DGColumn colDG = null;
             PropertyInfo[] Propertys = t.GetProperties();
             foreach (PropertyInfo pi in Propertys)
             {
-                colDG = null;
+                DGColumn colDG = null;
                 object[] objDescs = pi.GetCustomAttributes(typeof(Description), true);
                 object[] objDG = pi.GetCustomAttributes(typeof(DGColumn), true);
                 string languageLabelID = t.Name + "_" + pi.Name;
@@ -421,7 +418,6 @@ namespace System.Web.Mvc.Html
 
             try
             {
-                StringBuilder stringB = new StringBuilder();
                 string PrimaryKey = string.Empty;
                 List<DGColumn> cds = null;
 
@@ -494,7 +490,7 @@ namespace System.Web.Mvc.Html
 
                 return PrimaryKey;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw;
             }
@@ -505,7 +501,6 @@ namespace System.Web.Mvc.Html
 
             try
             {
-                StringBuilder stringB = new StringBuilder();
                 string PrimaryKey = string.Empty;
                 List<DGColumn> cds = null;
 
@@ -524,10 +519,8 @@ namespace System.Web.Mvc.Html
                     DGColumn cd = cds[i];
 
                     List<string> colums = new List<string>();
-                    bool isPrimaryColum = false;
-
-                    isPrimaryColum = !string.IsNullOrEmpty(cd.ColumnName) && cd.ColumnName.Trim().Length > 0;
-                    if (isPrimaryColum)
+                    bool hasField = !string.IsNullOrEmpty(cd.ColumnName) && cd.ColumnName.Trim().Length > 0;
+                    if (hasField)
                     {
                         colums.Add(string.Format("field: '{0}'", cd.ColumnName));
                     }
@@ -551,7 +544,7 @@ namespace System.Web.Mvc.Html
 
                     if (!cd.Hidden)
                     {
-                        if (cd.@required)
+                        if (cd.required)
                         {
                             colums.Add("required: true");
                         }
@@ -567,7 +560,7 @@ namespace System.Web.Mvc.Html
                             StringBuilder editorStr = new StringBuilder();
                             editorStr.Append("editor:{type:'" + cd.Editor.ToString() + "', ");
                             editorStr.Append("options:{");
-                            editorStr.Append("required:" + (cd.@required ? "true" : "false"));
+                            editorStr.Append("required:" + (cd.required ? "true" : "false"));
                             switch (cd.Editor)
                             {
                                 case CellEditorType.combobox:
@@ -612,12 +605,12 @@ namespace System.Web.Mvc.Html
                         }
                         if (cd.frozenColumns)
                         {
-                            if (isPrimaryColum)
+                            if (hasField)
                                 frozenColumns[0].Add("{" + string.Join(",", colums.ToArray()) + "}");
                             else
                                 frozenColumns[1].Add("{" + string.Join(",", colums.ToArray()) + "}");
                         }
-                        else if (isPrimaryColum)
+                        else if (hasField)
                         {
                             Columns[0].Add("{" + string.Join(",", colums.ToArray()) + "}");
                         }
@@ -630,7 +623,7 @@ namespace System.Web.Mvc.Html
 
                 return PrimaryKey;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw;
             }
@@ -658,9 +651,7 @@ namespace System.Web.Mvc.Html
         {
             if (ObnoTo.Common.MLanguage.LanguageHelper.Instance == null)
                 return "";
-            string msg = "";
-            msg = ObnoTo.Common.MLanguage.LanguageHelper.Instance.Language.GetItem(labelID.ToUpper());
-            return msg;
+            return ObnoTo.Common.MLanguage.LanguageHelper.Instance.Language.GetItem(labelID.ToUpper());
         }
 
 
