@@ -35,7 +35,6 @@ namespace System.Web.Mvc.Html
 
         public static string QC<TModel>(this HtmlHelper<TModel> htmlHelper, string inputName, string inputValue)
         {
-            string retstr = string.Empty;
             Type m = typeof(TModel);
             PropertyInfo getProperty = m.GetProperty(inputName);
             object[] attrs = getProperty.GetCustomAttributes(typeof(InputTypeAttribute), true);
@@ -46,40 +45,32 @@ namespace System.Web.Mvc.Html
                 switch (inputType)
                 {
                     case inputType.text:
-                        retstr = htmlHelper.QText<TModel>(inputName, inputValue);
-                        return retstr;
+                        return htmlHelper.QText<TModel>(inputName, inputValue);
                     case inputType.textArea:
-                        retstr = htmlHelper.QTextArea<TModel>(inputName, inputValue, new Dictionary<string, object>());
-                        return retstr;
+                        return htmlHelper.QTextArea<TModel>(inputName, inputValue, new Dictionary<string, object>());
                     case inputType.password:
                         break;
                     case inputType.combobox:
-                        retstr = htmlHelper.QCombobox<TModel>(inputName, inputValue, null);
-                        return retstr;
+                        return htmlHelper.QCombobox<TModel>(inputName, inputValue, null);
                     case inputType.combotree:
                         break;
                     case inputType.datebox:
-                        retstr = htmlHelper.QDateTime<TModel>(inputName, inputValue, "yyyy-MM-dd").ToString();
-                        return retstr;
+                        return htmlHelper.QDateTime<TModel>(inputName, inputValue, "yyyy-MM-dd").ToString();
                     case inputType.dateTimeBox:
-                        retstr = htmlHelper.QDateTime<TModel>(inputName, inputValue, "yyyy-MM-dd HH:mm:ss").ToString();
-                        return retstr;
+                        return htmlHelper.QDateTime<TModel>(inputName, inputValue, "yyyy-MM-dd HH:mm:ss").ToString();
                     case inputType.dateRang:
                         break;
                     case inputType.checkBox:
-                        retstr = htmlHelper.CheckBox(inputName, bool.Parse(inputValue)).ToHtmlString();
-                        return retstr;
+                        return htmlHelper.CheckBox(inputName, bool.Parse(inputValue)).ToHtmlString();
                     case inputType.radio:
-                        retstr = htmlHelper.RadioButton(inputName, inputName, bool.Parse(inputValue)).ToHtmlString();
-                        return retstr;
+                        return htmlHelper.RadioButton(inputName, inputName, bool.Parse(inputValue)).ToHtmlString();
                     case inputType.hidden:
-                        retstr = htmlHelper.Hidden(inputName, inputValue).ToString();
-                        return retstr;
+                        return htmlHelper.Hidden(inputName, inputValue).ToString();
                     default:
                         break;
                 }
             }
-            return retstr;
+            return string.Empty;
         }
         public static string QC<TModel, TProperty>(this HtmlHelper<TModel> htmlHelper, Expression<Func<TModel, TProperty>> expression)
         {
@@ -177,14 +168,14 @@ namespace System.Web.Mvc.Html
                         htmlAttributes["style"] = strStyle + (htmlAttributes.ContainsKey("style") ? htmlAttributes["style"] : null);
                         if (inputAttr.required && curPanelType != null && (ObnoTo.WebUI.panelType)curPanelType != ObnoTo.WebUI.panelType.Empty)
                         {
-                            htmlAttributes.Add("required", string.Format("true"));
+                            htmlAttributes.Add("required", "true");
                         }
                         string lengthString = "";
                         string inputAttrType = "";
                         if (inputAttr.MaxLength > 0)
                         {
                             lengthString = string.Format("[0,{0}]", inputAttr.MaxLength);
-                            if (inputAttr.DataType == 0)
+                            if (inputAttr.DataType == QDataType.Empty)
                             {
                                 inputAttrType = "length";
                             }
@@ -200,7 +191,7 @@ namespace System.Web.Mvc.Html
                         }
                         else
                         {
-                            if (inputAttr.DataType != 0)
+                            if (inputAttr.DataType != QDataType.Empty)
                             {
                                 inputAttrType = inputAttr.DataType.ToString();
                             }
@@ -213,8 +204,7 @@ namespace System.Web.Mvc.Html
 
                     }
                 }
-                string retstr = htmlHelper.TextArea(inputName, inputValue, htmlAttributes).ToHtmlString();
-                return retstr;
+                return htmlHelper.TextArea(inputName, inputValue, htmlAttributes).ToHtmlString();
             }
             catch (System.Exception)
             {
@@ -454,8 +444,7 @@ namespace System.Web.Mvc.Html
                 {
                     DictionaryName = attr.DictionaryName;
                 }
-                string retStr = htmlHelper.QComboboxForDictionary(getProperty, DictionaryName, inputName, inputValue);
-                return retStr;
+                return htmlHelper.QComboboxForDictionary(getProperty, DictionaryName, inputName, inputValue);
             }
             else
             {
@@ -530,10 +519,10 @@ namespace System.Web.Mvc.Html
                     {
                         datakvlist = ddic;
                     }
-                    tb.MergeAttribute("editable", string.Format("false"));
+                    tb.MergeAttribute("editable", "false");
                     if (inputAttr.required && curPanelType != null && (ObnoTo.WebUI.panelType)curPanelType != ObnoTo.WebUI.panelType.Empty)
                     {
-                        tb.MergeAttribute("required", string.Format("true"));
+                        tb.MergeAttribute("required", "true");
                     }
                     if (inputAttr.UpdateRead && curPanelType != null && (ObnoTo.WebUI.panelType)curPanelType == ObnoTo.WebUI.panelType.Update)
                     {
@@ -547,10 +536,10 @@ namespace System.Web.Mvc.Html
                     }
                     if (curPanelType != null && (ObnoTo.WebUI.panelType)curPanelType == ObnoTo.WebUI.panelType.Empty)
                     {
-                        TagBuilder select = new TagBuilder("option");
-                        select.SetInnerText(string.Empty);
-                        select.MergeAttribute("value", string.Empty);
-                        tb.InnerHtml += select.ToString();
+                        TagBuilder emptyOption = new TagBuilder("option");
+                        emptyOption.SetInnerText(string.Empty);
+                        emptyOption.MergeAttribute("value", string.Empty);
+                        tb.InnerHtml += emptyOption.ToString();
                     }
                     foreach (KeyValuePair<string, string> item in datakvlist)
                     {
@@ -680,7 +669,7 @@ namespace System.Web.Mvc.Html
                                 if (inputAttr.MaxLength > 0)
                                 {
                                     lengthString = string.Format("[0,{0}]", inputAttr.MaxLength);
-                                    if (inputAttr.DataType == 0)
+                                    if (inputAttr.DataType == QDataType.Empty)
                                     {
                                         inputAttrType = "length";
                                     }
@@ -698,7 +687,7 @@ namespace System.Web.Mvc.Html
                                 }
                                 else
                                 {
-                                    if (inputAttr.DataType != 0)
+                                    if (inputAttr.DataType != QDataType.Empty)
                                     {
                                         inputAttrType = inputAttr.DataType.ToString();
                                     }
@@ -711,11 +700,11 @@ namespace System.Web.Mvc.Html
                                 break;
 
                             case easyuiClass.numberbox:
-                                if ((decimal)inputAttr.NumberMin != decimal.MinValue)
+                                if (inputAttr.NumberMin != decimal.MinValue)
                                 {
                                     tb.MergeAttribute("min", inputAttr.NumberMin.ToString());
                                 }
-                                if ((decimal)inputAttr.NumberMax != decimal.MaxValue)
+                                if (inputAttr.NumberMax != decimal.MaxValue)
                                 {
                                     tb.MergeAttribute("max", inputAttr.NumberMax.ToString());
                                 }
@@ -725,11 +714,11 @@ namespace System.Web.Mvc.Html
                                 }
                                 break;
                             case easyuiClass.numberspinner:
-                                if ((decimal)inputAttr.NumberMin != decimal.MinValue)
+                                if (inputAttr.NumberMin != decimal.MinValue)
                                 {
                                     tb.MergeAttribute("min", inputAttr.NumberMin.ToString());
                                 }
-                                if ((decimal)inputAttr.NumberMax != decimal.MaxValue)
+                                if (inputAttr.NumberMax != decimal.MaxValue)
                                 {
                                     tb.MergeAttribute("max", inputAttr.NumberMax.ToString());
                                 }
@@ -786,7 +775,7 @@ namespace System.Web.Mvc.Html
                         htmlHelper.ViewContext.TempData.TryGetValue("panelType", out curPanelType);
                         if (inputAttr.required && curPanelType != null && (ObnoTo.WebUI.panelType)curPanelType != ObnoTo.WebUI.panelType.Empty)
                         {
-                            tb.MergeAttribute("required", string.Format("true"));
+                            tb.MergeAttribute("required", "true");
                         }
                         if (inputAttr.UpdateRead && curPanelType != null && (ObnoTo.WebUI.panelType)curPanelType == ObnoTo.WebUI.panelType.Update)
                         {
@@ -847,8 +836,6 @@ namespace System.Web.Mvc.Html
         }
         #endregion
 
-        #region 2014 DORMETRO Framework Change
-
         #region QMEasyUIFramework自定义控件 基于[ModelTag(Editor)]标签
 
         /// <summary>
@@ -861,7 +848,6 @@ namespace System.Web.Mvc.Html
         /// <returns></returns>
         public static string QMC<TModel>(this HtmlHelper<TModel> htmlHelper, string inputName, string inputValue)
         {
-            string retstr = string.Empty;
             Type m = typeof(TModel);
             PropertyInfo getProperty = m.GetProperty(inputName);
             object[] attrs = getProperty.GetCustomAttributes(typeof(HTMLInputBase), true);
@@ -872,18 +858,15 @@ namespace System.Web.Mvc.Html
                 switch (inputType)
                 {
                     case QMinputType.validateBox:
-                        retstr = htmlHelper.QMText<TModel>(inputName, inputValue);
-                        return retstr;
+                        return htmlHelper.QMText<TModel>(inputName, inputValue);
                     case QMinputType.textArea:
                         break;
                     case QMinputType.password:
                         break;
                     case QMinputType.combobox:
-                        retstr = htmlHelper.QMCombobox<TModel>(inputName, inputValue);
-                        return retstr;
+                        return htmlHelper.QMCombobox<TModel>(inputName, inputValue);
                     case QMinputType.combotree:
-                        retstr = htmlHelper.QMComboTree<TModel>(inputName, inputValue);
-                        return retstr;
+                        return htmlHelper.QMComboTree<TModel>(inputName, inputValue);
                     case QMinputType.datebox:
                         break;
                     case QMinputType.datetimebox:
@@ -895,13 +878,12 @@ namespace System.Web.Mvc.Html
                     case QMinputType.radio:
                         break;
                     case QMinputType.hidden:
-                        retstr = htmlHelper.Hidden(inputName, inputValue).ToString();
-                        return retstr;
+                        return htmlHelper.Hidden(inputName, inputValue).ToString();
                     default:
                         break;
                 }
             }
-            return retstr;
+            return string.Empty;
         }
 
         /// <summary>
@@ -1003,10 +985,10 @@ namespace System.Web.Mvc.Html
                     {
                         datakvlist = ddic;
                     }
-                    tb.MergeAttribute("editable", string.Format("false"));
+                    tb.MergeAttribute("editable", "false");
                     if (inputAttr.Required)
                     {
-                        tb.MergeAttribute("required", string.Format("true"));
+                        tb.MergeAttribute("required", "true");
                     }
                     if (inputAttr.ReadOnly)
                     {
@@ -1019,10 +1001,10 @@ namespace System.Web.Mvc.Html
 
                     }
                     tb.MergeAttribute("class", "easyui-combobox");
-                    TagBuilder select = new TagBuilder("option");
-                    select.SetInnerText("　");
-                    select.MergeAttribute("value", string.Empty);
-                    tb.InnerHtml += select.ToString();
+                    TagBuilder emptyOption = new TagBuilder("option");
+                    emptyOption.SetInnerText("　");
+                    emptyOption.MergeAttribute("value", string.Empty);
+                    tb.InnerHtml += emptyOption.ToString();
                     foreach (KeyValuePair<string, string> item in datakvlist)
                     {
                         TagBuilder option = new TagBuilder("option");
@@ -1201,8 +1183,7 @@ namespace System.Web.Mvc.Html
                 {
                     DictionaryName = attr.DictionaryName;
                 }
-                string retStr = htmlHelper.QMComboboxForDictionary(getProperty, DictionaryName, inputName, inputValue);
-                return retStr;
+                return htmlHelper.QMComboboxForDictionary(getProperty, DictionaryName, inputName, inputValue);
             }
             else
             {
@@ -1235,8 +1216,7 @@ namespace System.Web.Mvc.Html
                 {
                     DictionaryName = attr.DictionaryName;
                 }
-                string retStr = htmlHelper.QMComboboxForDictionary(getProperty, DictionaryName, inputName, inputValue);
-                return retStr;
+                return htmlHelper.QMComboboxForDictionary(getProperty, DictionaryName, inputName, inputValue);
             }
             else
             {
@@ -1320,7 +1300,7 @@ namespace System.Web.Mvc.Html
         }
         #endregion
 
-        #region 2013-04-22
+        #region QMeasyUIInput
         /// <summary>
         /// Returns an input tag builder.
         /// </summary>
@@ -1398,7 +1378,7 @@ namespace System.Web.Mvc.Html
                             System.Text.StringBuilder validTypeOption = new System.Text.StringBuilder();
                             System.Text.StringBuilder validTypeValues = new System.Text.StringBuilder();
                             //为文本框时，取得验证类型
-                            if (textBoxAttr.DataType == 0)
+                            if (textBoxAttr.DataType == QDataType.Empty)
                             {
                                 if (textBoxAttr.MaxLength > 0)
                                 {
@@ -1455,11 +1435,11 @@ namespace System.Web.Mvc.Html
                         case QMinputType.numberbox:
 
                             HTMLNumberbox numBox = (HTMLNumberbox)attrs[0];
-                            if ((decimal)numBox.NumberMin != decimal.MinValue)
+                            if (numBox.NumberMin != decimal.MinValue)
                             {
                                 tb.MergeAttribute("min", numBox.NumberMin.ToString());
                             }
-                            if ((decimal)numBox.NumberMax != decimal.MaxValue)
+                            if (numBox.NumberMax != decimal.MaxValue)
                             {
                                 tb.MergeAttribute("max", numBox.NumberMax.ToString());
                             }
@@ -1472,11 +1452,11 @@ namespace System.Web.Mvc.Html
 
                             HTMLNumberSpinner numSpinner = (HTMLNumberSpinner)attrs[0];
 
-                            if ((decimal)numSpinner.NumberMin != decimal.MinValue)
+                            if (numSpinner.NumberMin != decimal.MinValue)
                             {
                                 tb.MergeAttribute("min", numSpinner.NumberMin.ToString());
                             }
-                            if ((decimal)numSpinner.NumberMax != decimal.MaxValue)
+                            if (numSpinner.NumberMax != decimal.MaxValue)
                             {
                                 tb.MergeAttribute("max", numSpinner.NumberMax.ToString());
                             }
@@ -1541,7 +1521,7 @@ namespace System.Web.Mvc.Html
 
                     if (inputAttr.Required)
                     {
-                        tb.MergeAttribute("required", string.Format("true"));
+                        tb.MergeAttribute("required", "true");
                     }
                     if (inputAttr.ReadOnly)
                     {
@@ -1552,7 +1532,6 @@ namespace System.Web.Mvc.Html
                     //merge new options
                     if (tb.Attributes.Keys.Any(p => p == "style"))
                     {
-                        tb.Attributes["style"].Trim();
                         tb.Attributes["style"] = new System.Text.StringBuilder()
                                                                .Append(strDataOption.ToString())
                                                                .Append(tb.Attributes["style"]).ToString();
@@ -1604,7 +1583,6 @@ namespace System.Web.Mvc.Html
                 throw;
             }
         }
-        #endregion
         #endregion
     }
 }
