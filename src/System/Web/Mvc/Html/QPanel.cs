@@ -41,7 +41,7 @@ namespace System.Web.Mvc.Html
                 }
                 htmlHelper.ViewContext.TempData.Add("panelType", panelType.Seach);
 
-                StringBuilder sb = new StringBuilder(("<div"));
+                StringBuilder sb = new StringBuilder("<div");
 
                 if (string.IsNullOrEmpty(title))
                 {
@@ -81,7 +81,7 @@ namespace System.Web.Mvc.Html
             try
             {
 
-                StringBuilder sb = new StringBuilder(("<div"));
+                StringBuilder sb = new StringBuilder("<div");
                 if (!string.IsNullOrEmpty(Title))
                 {
                     sb.AppendFormat(" title=\"{0}\"", Title);
@@ -135,7 +135,7 @@ namespace System.Web.Mvc.Html
                 }
                 htmlHelper.ViewContext.TempData.Add("panelType",
                     paneltype == null ? panelType.Empty : paneltype);
-                StringBuilder sb = new StringBuilder(("<div"));
+                StringBuilder sb = new StringBuilder("<div");
                 sb.Append(" id=\"EditPanel\"");
                 if (!string.IsNullOrEmpty(Title))
                 {
@@ -193,7 +193,7 @@ namespace System.Web.Mvc.Html
                 }
                 htmlHelper.ViewContext.TempData.Add("panelType",
                     paneltype == null ? panelType.Empty : paneltype);
-                StringBuilder sb = new StringBuilder(("<div"));
+                StringBuilder sb = new StringBuilder("<div");
                 sb.Append(" id=\"EditMainPanel\"");
                 sb.Append(" split=\"false\"");
                 if (!string.IsNullOrEmpty(Title))
@@ -264,17 +264,17 @@ namespace System.Web.Mvc.Html
                 if (userattrs.Length != 0)
                 {
                     allcount = allcount + 1;
-                    TagBuilder thListTagBuilde = new TagBuilder("th");
-                    TagBuilder tdListTagBuilder = new TagBuilder("td");
+                    TagBuilder thTagBuilder = new TagBuilder("th");
+                    TagBuilder tdTagBuilder = new TagBuilder("td");
 
-                    thListTagBuilde.InnerHtml = QMEncode.QV(htmlHelper, item);
-                    tdListTagBuilder.InnerHtml = QMHTMLInput.QC(htmlHelper, name, value);
-                    blockSb.Append(thListTagBuilde.ToString() + tdListTagBuilder.ToString());
+                    thTagBuilder.InnerHtml = QMEncode.QV(htmlHelper, item);
+                    tdTagBuilder.InnerHtml = QMHTMLInput.QC(htmlHelper, name, value);
+                    blockSb.Append(thTagBuilder.ToString() + tdTagBuilder.ToString());
                     if (icount % columnCount == 0)
                     {
-                        TagBuilder thListTagBuildeRow = new TagBuilder("tr");
-                        thListTagBuildeRow.InnerHtml = blockSb.ToString();
-                        userSb.AppendLine(thListTagBuildeRow.ToString());
+                        TagBuilder trTagBuilder = new TagBuilder("tr");
+                        trTagBuilder.InnerHtml = blockSb.ToString();
+                        userSb.AppendLine(trTagBuilder.ToString());
 
                         //还原
                         blockSb = new StringBuilder();
@@ -288,14 +288,14 @@ namespace System.Web.Mvc.Html
             if (!string.IsNullOrEmpty(blockSb.ToString()))
             {
                 int ilast = allcount % columnCount;
-                TagBuilder thListTagBuildeRow = new TagBuilder("tr");
-                thListTagBuildeRow.InnerHtml = blockSb.ToString();
+                TagBuilder trTagBuilder = new TagBuilder("tr");
+                trTagBuilder.InnerHtml = blockSb.ToString();
                 string emptyDest = "<th></th><td></td>";
                 for (int ic = 0; ic < columnCount - ilast; ic++)
                 {
-                    thListTagBuildeRow.InnerHtml += emptyDest;
+                    trTagBuilder.InnerHtml += emptyDest;
                 }
-                userSb.AppendLine(thListTagBuildeRow.ToString());
+                userSb.AppendLine(trTagBuilder.ToString());
 
                 //还原
                 blockSb = new StringBuilder();
@@ -324,7 +324,7 @@ namespace System.Web.Mvc.Html
             try
             {
 
-                StringBuilder sb = new StringBuilder(("<div "));
+                StringBuilder sb = new StringBuilder("<div ");
                 sb.Append(" data-options=\"region:'center',border:false\"");
                 sb.Append(" style=\"overflow:hidden;\"");
                 sb.Append(" >");
@@ -376,9 +376,7 @@ namespace System.Web.Mvc.Html
                 return "";
             }
 
-            string strLabelText = "";
-            strLabelText = LanguageHelper.Instance.Language.GetItem(labelID.ToUpper());
-            return strLabelText;
+            return LanguageHelper.Instance.Language.GetItem(labelID.ToUpper());
         }
     }
 }

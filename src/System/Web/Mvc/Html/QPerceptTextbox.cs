@@ -184,21 +184,19 @@ namespace System.Web.Mvc.Html
             // On document ready the box is registered with _setAutoComplete, and a click on the
             // button calls _showAutoComplete with the popup URL. Both get the URL, the box id, the
             // display column name (empty when expressionName is null) and the callback.
-            string QMPtbShowButtonClick = string.Format("_showAutoComplete('{0}','{1}','{2}',{3});", smshowurl, textBoxName, DataExpressionName, JsCallback);
+            string showButtonClick = string.Format("_showAutoComplete('{0}','{1}','{2}',{3});", smshowurl, textBoxName, DataExpressionName, JsCallback);
 
             sb.AppendFormat("            _setAutoComplete('{0}','{1}','{2}',{3});", smdataurl, textBoxName, DataExpressionName, JsCallback);//自动提示
             sb.AppendLine();
-            sb.AppendLine("$(\"#" + buttonId + "\").on(\"click\",function(){" + QMPtbShowButtonClick + "});"); //按钮事件
+            sb.AppendLine("$(\"#" + buttonId + "\").on(\"click\",function(){" + showButtonClick + "});"); //按钮事件
 
 
             sb.AppendLine(@"        }); ");
             sb.AppendLine(@"</script>");
 
             //添加自动完成处理事件
-            string expressionText = ExpressionHelper.GetExpressionText(expression);
-
-            string str = "";
-            TagBuilder trb = QMHTMLInput.easyUIInput<TModel, TProperty>(htmlHelper, expression, QMHTMLInput.easyuiClass.validatebox, out str);
+            string hiddenString;
+            TagBuilder trb = QMHTMLInput.easyUIInput<TModel, TProperty>(htmlHelper, expression, QMHTMLInput.easyuiClass.validatebox, out hiddenString);
 
             // Callers that pass no attributes arrive with null, so a fresh dictionary is made
             // before the handler is added.

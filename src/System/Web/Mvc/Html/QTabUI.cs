@@ -45,9 +45,7 @@ namespace System.Web.Mvc.Html
         {
             try
             {
-                StringBuilder sb = new StringBuilder();
-                sb.Append("</div>");
-                return sb.ToString();
+                return "</div>";
             }
             catch
             {

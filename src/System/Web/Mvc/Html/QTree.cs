@@ -22,8 +22,6 @@ namespace System.Web.Mvc.Html
         {
             StringBuilder stringBuilder = new StringBuilder(string.Format("<ul id=\"{0}\"></ul>", MeunName));
             stringBuilder.AppendLine();
-            List<string> field = new List<string>();
-            List<string> prop = new List<string>();
             stringBuilder.AppendLine("<script> ");
             stringBuilder.AppendLine("$(function(){ ");
             stringBuilder.AppendFormat("\t\t$('#{0}').tree( ", MeunName);
@@ -60,9 +58,9 @@ namespace System.Web.Mvc.Html
         {
             // Only the exact string "true" counts as single-select, which turns checkboxes off.
             // Any other text, including "True", shows them.
-            bool isSinleType = singletype == "true" ? true : false;
+            bool isSingleType = singletype == "true";
 
-            return QTreeView(htmlHelper, treeName, jsonUrl, !isSinleType);
+            return QTreeView(htmlHelper, treeName, jsonUrl, !isSingleType);
         }
         /// <summary>
         /// 树形结构
@@ -74,9 +72,7 @@ namespace System.Web.Mvc.Html
         public static string QTreeView(this HtmlHelper htmlHelper, string treeName, string jsonUrl)
         {
             // Without the flag, the tree always shows checkboxes.
-            bool isSinleType = true;
-
-            return QTreeView(htmlHelper, treeName, jsonUrl, isSinleType);
+            return QTreeView(htmlHelper, treeName, jsonUrl, true);
         }
 
         /// <summary>
@@ -91,8 +87,6 @@ namespace System.Web.Mvc.Html
         {
             StringBuilder stringBuilder = new StringBuilder(string.Format("<ul id=\"{0}\"></ul>", treeName));
             stringBuilder.AppendLine();
-            List<string> field = new List<string>();
-            List<string> prop = new List<string>();
             stringBuilder.AppendLine("<script> ");
             stringBuilder.AppendLine("$(function(){ ");
             stringBuilder.AppendFormat("\t$('#{0}').tree( ", treeName);

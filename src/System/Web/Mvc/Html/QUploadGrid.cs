@@ -15,8 +15,6 @@ namespace System.Web.Mvc.Html
     /// </summary>
     public static class QUploadGrid
     {
-        private const string options = "data-options=\"pageNumber:{0},pageSize:{10}\"";
-
         /// <summary>
         /// 上传按钮
         /// </summary>
@@ -61,8 +59,6 @@ namespace System.Web.Mvc.Html
         public static string QUploadGridView<TModel>(this HtmlHelper<TModel> htmlHelper, string inputName, string inputValue, string propertyName)
         {
             StringBuilder sb = new StringBuilder();
-            UploadGridModel model = new UploadGridModel();
-            model.url = inputValue;
             // The output is the upload and download buttons, the hidden input with the grid table,
             // and the script that defines the grid's data variable and the buttons' functions.
             sb.AppendLine(QUploadButton() + QDownloadButton());
