@@ -11,7 +11,7 @@ namespace ObnoTo.WebUI.HTMLHelper
 {
     public class ModelDictionaryHandler
     {
-        private static string congstr = ConfigurationManager.AppSettings.Get("Dictionary");
+        private static string dictionaryFile = ConfigurationManager.AppSettings.Get("Dictionary");
         private ModelDictionaryHandler()
         { }
         /// <summary>
@@ -24,7 +24,7 @@ namespace ObnoTo.WebUI.HTMLHelper
         {
             dictionary = new Dictionary<string, string>();
             XmlDocument doc = new XmlDocument();
-            doc.Load(AppDomain.CurrentDomain.BaseDirectory + congstr);
+            doc.Load(AppDomain.CurrentDomain.BaseDirectory + dictionaryFile);
             XmlNode node = doc.GetElementsByTagName(dictionaryName)[0];
             if (node == null)
             {

@@ -19,7 +19,7 @@ namespace ObnoTo.WebUI.HTMLHelper
         /// Read once, when the type is first used; a missing or empty setting makes SetToolButton
         /// throw.
         /// </summary>
-        private static string congstr = ConfigurationManager.AppSettings.Get("Dictionary");
+        private static string dictionaryFile = ConfigurationManager.AppSettings.Get("Dictionary");
         private ToolButton()
         { }
         /// <summary>
@@ -27,11 +27,11 @@ namespace ObnoTo.WebUI.HTMLHelper
         /// </summary>
         private static void SetToolButton()
         {
-            if (!string.IsNullOrEmpty(congstr))
+            if (!string.IsNullOrEmpty(dictionaryFile))
             {
                 string path = AppDomain.CurrentDomain.BaseDirectory;
                 XmlDocument doc = new XmlDocument();
-                doc.Load(path + congstr);
+                doc.Load(path + dictionaryFile);
                 XmlNode node = doc.GetElementsByTagName("Buttons")[0];
                 // Each child of the first Buttons element must carry key and value attributes;
                 // Dictionary.Add throws on a repeated key.
@@ -61,23 +61,22 @@ namespace ObnoTo.WebUI.HTMLHelper
                     SetToolButton();
                 }
             }
-            string returnSTr = string.Empty;
+            string buttonText = string.Empty;
             // For value "save" the label looked up is BUTTON_SAVE, since GetLanguageLabel
             // upper-cases the ID.
             string LanguageID = "button_" + value;
-            string temp = GetLanguageLabel(LanguageID);
-            if (!string.IsNullOrEmpty(temp))
+            string languageLabel = GetLanguageLabel(LanguageID);
+            if (!string.IsNullOrEmpty(languageLabel))
             {
-                returnSTr = temp;
-                return returnSTr;
+                return languageLabel;
             }
-            if (_toolButton.TryGetValue(value, out returnSTr))
+            if (_toolButton.TryGetValue(value, out buttonText))
             {
-                return returnSTr;
+                return buttonText;
             }
             else
             {
-                throw new Exception(string.Format("未在{0}中指定{1}的值", congstr, value));
+                throw new Exception(string.Format("未在{0}中指定{1}的值", dictionaryFile, value));
             }
         }
         private static string GetLanguageLabel(string labelID)
@@ -85,9 +84,7 @@ namespace ObnoTo.WebUI.HTMLHelper
             // Without a language helper instance the label is empty and the XML table decides the
             // result.
             if (LanguageHelper.Instance == null) { return ""; }
-            string returnStr = "";
-            returnStr = LanguageHelper.Instance.Language.GetItem(labelID.ToUpper());
-            return returnStr;
+            return LanguageHelper.Instance.Language.GetItem(labelID.ToUpper());
         }
     }
 }

@@ -181,8 +181,7 @@ namespace ObnoTo.WebUI.Util
                     throw new Exception("文件未设置扩展名");
                 }
                 string suffix = fileName.Substring(fileName.LastIndexOf(".") + 1);
-                byte[] buffer = null;
-                buffer = GetExcelFileContent(infoName, fileName, dt);
+                byte[] buffer = GetExcelFileContent(infoName, fileName, dt);
                 FileContentResult result = null;
 
                 switch (suffix.ToLower()) //根据扩展名生产不同的ContentType

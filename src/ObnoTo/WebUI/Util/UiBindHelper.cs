@@ -25,13 +25,11 @@ namespace ObnoTo.WebUI.Util
         public static T GetModel<T>(HttpRequestBase request) where T : new()
         {
             T result;
-            T mode1 = default(T);
             // For a reference type default(T) is null, so a new instance is made; for a value type
             // the zeroed default is used.
-            if (mode1 != null)
+            if (default(T) != null)
             {
-                T temp = default(T);
-                result = temp;
+                result = default(T);
             }
             else
             {
@@ -53,18 +51,14 @@ namespace ObnoTo.WebUI.Util
             {
                 if (myModel == null)
                 {
-                    T temp_1 = default(T);
-                    if (temp_1 != null)
+                    if (default(T) != null)
                     {
-                        T temp = default(T);
-
-                        temp_1 = temp;
+                        myModel = default(T);
                     }
                     else
                     {
-                        temp_1 = new T();
+                        myModel = new T();
                     }
-                    myModel = temp_1;
                 }
                 // typeof(T), not the runtime type, decides which properties are visited, so an
                 // instance of a derived type passed as T gets only T's properties.
@@ -79,17 +73,17 @@ namespace ObnoTo.WebUI.Util
 
                     string p_Name = p.Name;
                     string p_Name_H = p.Name + "_HID";
-                    object va;
+                    object rawValue;
                     // A visible field named after the property wins over its _HID twin, and either
                     // wins over the query string; with none of them the property keeps its current
                     // value.
                     if (request.Form[p_Name] != null)
                     {//如果表单存在
-                        va = request.Form[p_Name].ToString();
+                        rawValue = request.Form[p_Name].ToString();
                     }
                     else if (request.Form[p_Name_H] != null)
                     {//如果表单不存在则处理带Hidden后缀的字段
-                        va = request.Form[p_Name_H].ToString();
+                        rawValue = request.Form[p_Name_H].ToString();
                     }
                     else
                     {//如果表单不存在则处理URL传值
@@ -99,26 +93,26 @@ namespace ObnoTo.WebUI.Util
                         }
                         else
                         {
-                            va = request.QueryString[p_Name];
+                            rawValue = request.QueryString[p_Name];
                         }
                     }
 
-                    object v;
-                    if (va != null)
+                    object value;
+                    if (rawValue != null)
                     {
                         // Convert.ChangeType turns the text into the property type (the underlying
                         // type for a nullable one), for example "42" into 42 for an int or int?; an
                         // empty string gives null for a nullable type. Other text that does not
                         // parse throws FormatException, which ends the whole binding.
                         Type nullableOf = Nullable.GetUnderlyingType(p.PropertyType);
-                        v = nullableOf != null && va.ToString() == "" ? null : Convert.ChangeType(va, nullableOf ?? p.PropertyType); //将类型转换
+                        value = nullableOf != null && rawValue.ToString() == "" ? null : Convert.ChangeType(rawValue, nullableOf ?? p.PropertyType); //将类型转换
                     }
                     else
                     {
-                        v = null;
+                        value = null;
                     }
                     //设置值到属性
-                    p.SetValue(myModel, v, null);
+                    p.SetValue(myModel, value, null);
                 }
                 return myModel;
             }
