@@ -221,12 +221,12 @@ namespace System.Web.Mvc.Html
         /// <returns></returns>
         public static string QText<TModel>(this HtmlHelper<TModel> htmlHelper, string inputName, string inputValue)
         {
-            string retStr = string.Empty;
-            TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName, inputValue, easyuiClass.validatebox, out retStr);
-            if (String.IsNullOrEmpty(retStr))
+            string hiddenString = string.Empty;
+            TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName, inputValue, easyuiClass.validatebox, out hiddenString);
+            if (String.IsNullOrEmpty(hiddenString))
                 return tb.ToString();
             else
-                return tb.ToString() + retStr;
+                return tb.ToString() + hiddenString;
         }
         /// <summary>
         /// 数据录入，例如文本框
@@ -238,12 +238,12 @@ namespace System.Web.Mvc.Html
         /// <returns></returns>
         public static string QPassWord<TModel>(this HtmlHelper<TModel> htmlHelper, string inputName, string inputValue)
         {
-            string retStr = string.Empty;
-            TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName, inputValue, inputType.password, easyuiClass.validatebox, out retStr);
-            if (String.IsNullOrEmpty(retStr))
+            string hiddenString = string.Empty;
+            TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName, inputValue, inputType.password, easyuiClass.validatebox, out hiddenString);
+            if (String.IsNullOrEmpty(hiddenString))
                 return tb.ToString();
             else
-                return tb.ToString() + retStr;
+                return tb.ToString() + hiddenString;
         }
         /// <summary>
         /// 数据录入，只允许录入Number类型的数据
@@ -253,12 +253,12 @@ namespace System.Web.Mvc.Html
         /// <returns></returns>
         public static string QNumberFor<TModel, TProperty>(this HtmlHelper<TModel> htmlHelper, Expression<Func<TModel, TProperty>> expression)
         {
-            string retStr = string.Empty;
-            TagBuilder tb = htmlHelper.easyUIInput<TModel, TProperty>(expression, easyuiClass.numberbox, out retStr);
-            if (String.IsNullOrEmpty(retStr))
+            string hiddenString = string.Empty;
+            TagBuilder tb = htmlHelper.easyUIInput<TModel, TProperty>(expression, easyuiClass.numberbox, out hiddenString);
+            if (String.IsNullOrEmpty(hiddenString))
                 return tb.ToString();
             else
-                return tb.ToString() + retStr;
+                return tb.ToString() + hiddenString;
         }
         /// <summary>
         /// 数据录入，只允许录入数字
@@ -270,12 +270,12 @@ namespace System.Web.Mvc.Html
         /// <returns></returns>
         public static string QNumber<TModel>(this HtmlHelper<TModel> htmlHelper, string inputName, string inputValue)
         {
-            string retStr = string.Empty;
-            TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName, inputValue, easyuiClass.numberbox, out retStr);
-            if (String.IsNullOrEmpty(retStr))
+            string hiddenString = string.Empty;
+            TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName, inputValue, easyuiClass.numberbox, out hiddenString);
+            if (String.IsNullOrEmpty(hiddenString))
                 return tb.ToString();
             else
-                return tb.ToString() + retStr;
+                return tb.ToString() + hiddenString;
         }
 
         /// <summary>
@@ -286,12 +286,12 @@ namespace System.Web.Mvc.Html
         /// <returns></returns>
         public static string QNumberSpinner<TModel, TProperty>(this HtmlHelper<TModel> htmlHelper, Expression<Func<TModel, TProperty>> expression)
         {
-            string retStr = string.Empty;
-            TagBuilder tb = htmlHelper.easyUIInput<TModel, TProperty>(expression, easyuiClass.numberspinner, out retStr);
-            if (String.IsNullOrEmpty(retStr))
+            string hiddenString = string.Empty;
+            TagBuilder tb = htmlHelper.easyUIInput<TModel, TProperty>(expression, easyuiClass.numberspinner, out hiddenString);
+            if (String.IsNullOrEmpty(hiddenString))
                 return tb.ToString();
             else
-                return tb.ToString() + retStr;
+                return tb.ToString() + hiddenString;
         }
         /// <summary>
         /// 数据录入，输入值必须为数字
@@ -303,12 +303,12 @@ namespace System.Web.Mvc.Html
         /// <returns></returns>
         public static string QNumberSpinner<TModel>(this HtmlHelper<TModel> htmlHelper, string inputName, string inputValue)
         {
-            string retStr = string.Empty;
-            TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName, inputValue, easyuiClass.numberspinner, out retStr);
-            if (String.IsNullOrEmpty(retStr))
+            string hiddenString = string.Empty;
+            TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName, inputValue, easyuiClass.numberspinner, out hiddenString);
+            if (String.IsNullOrEmpty(hiddenString))
                 return tb.ToString();
             else
-                return tb.ToString() + retStr;
+                return tb.ToString() + hiddenString;
         }
 
         /// <summary>
@@ -448,13 +448,13 @@ namespace System.Web.Mvc.Html
             }
             else
             {
-                string retStr = string.Empty;
-                TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName, inputValue, inputType.combobox, easyuiClass.combobox, out retStr);
+                string hiddenString = string.Empty;
+                TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName, inputValue, inputType.combobox, easyuiClass.combobox, out hiddenString);
                 tb.MergeAttributes(htmlAttributes);
-                if (String.IsNullOrEmpty(retStr))
+                if (String.IsNullOrEmpty(hiddenString))
                     return tb.ToString();
                 else
-                    return tb.ToString() + retStr;
+                    return tb.ToString() + hiddenString;
 
             }
         }
@@ -462,13 +462,13 @@ namespace System.Web.Mvc.Html
         public static string QComboTree<TModel>(this HtmlHelper<TModel> htmlHelper, string inputName, string inputValue, IDictionary<string, object> htmlAttributes)
         {
 
-            string retStr = string.Empty;
-            TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName, inputValue, inputType.combotree, easyuiClass.combotree, out retStr);
+            string hiddenString = string.Empty;
+            TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName, inputValue, inputType.combotree, easyuiClass.combotree, out hiddenString);
             tb.MergeAttributes(htmlAttributes);
-            if (String.IsNullOrEmpty(retStr))
+            if (String.IsNullOrEmpty(hiddenString))
                 return tb.ToString();
             else
-                return tb.ToString() + retStr;
+                return tb.ToString() + hiddenString;
         }
         /// <summary>
         /// easyui框架下，选择框显示数据字典，专门处理根据modeldictionary特性表达的字典显示
@@ -582,9 +582,9 @@ namespace System.Web.Mvc.Html
         {
 
             string inputName = ExpressionHelper.GetExpressionText(expression);
-            string retStr = string.Empty;
-            TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName + RangeBegin, string.Empty, easyuiClass.datebox, out retStr);
-            TagBuilder tb2 = htmlHelper.easyUIInput<TModel>(inputName + RangeEnd, string.Empty, easyuiClass.datebox, out retStr);
+            string hiddenString = string.Empty;
+            TagBuilder tb = htmlHelper.easyUIInput<TModel>(inputName + RangeBegin, string.Empty, easyuiClass.datebox, out hiddenString);
+            TagBuilder tb2 = htmlHelper.easyUIInput<TModel>(inputName + RangeEnd, string.Empty, easyuiClass.datebox, out hiddenString);
             return tb.ToString() + "-" + tb2.ToString();
 
         }
