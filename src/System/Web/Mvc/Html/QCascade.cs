@@ -72,19 +72,19 @@ namespace System.Web.Mvc.Html
 
                 // The target's QMInputTypeAttribute decides the branch; TProperty ties both
                 // expressions to the same property type.
-                object[] objs1 = targetProperty.GetCustomAttributes(typeof(QMInputTypeAttribute), true);
-                if (objs1.Length > 0)
+                object[] targetObjs = targetProperty.GetCustomAttributes(typeof(QMInputTypeAttribute), true);
+                if (targetObjs.Length > 0)
                 {
-                    QMInputTypeAttribute finput = (QMInputTypeAttribute)objs1[0];
-                    object[] objs2 = targetProperty.GetCustomAttributes(typeof(HTMLInput), true);
+                    QMInputTypeAttribute targetInput = (QMInputTypeAttribute)targetObjs[0];
+                    object[] targetInputObjs = targetProperty.GetCustomAttributes(typeof(HTMLInput), true);
                     string jUrl = string.Empty;
                     // This branch uses the JsonUtl of the target's HTMLInput attribute; without that
                     // attribute the URL is empty and the reload goes to ?selectValue= alone.
-                    if (finput.DataType == QMinputType.combobox)
+                    if (targetInput.DataType == QMinputType.combobox)
                     {
-                        if (objs2.Length > 0)
+                        if (targetInputObjs.Length > 0)
                         {
-                            jUrl = ((HTMLInput)objs2[0]).JsonUtl;
+                            jUrl = ((HTMLInput)targetInputObjs[0]).JsonUtl;
                         }
                         // With JsonUtl U, choosing an item with value 5 reloads the target from
                         // U?selectValue=5.
