@@ -209,7 +209,7 @@ namespace System.Web.Mvc.Html
             htmlAttributes.Add("onChange", string.Format("_isAutoComplete('{0}','{1}','{2}',{3});", smdataurl, textBoxName, DataExpressionName, JsCallback));
             // MergeAttributes keeps values already on the tag, so caller attributes only add keys
             // the input does not yet have.
-            trb.MergeAttributes<string, object>(htmlAttributes);
+            trb.MergeAttributes(htmlAttributes);
 
             StringBuilder s = new StringBuilder();
             // The markup is a one-row table: the input cell, then a search-icon link whose id
@@ -385,7 +385,7 @@ namespace System.Web.Mvc.Html
                 }
             }
 
-            trb.MergeAttributes<string, object>(htmlAttributes);
+            trb.MergeAttributes(htmlAttributes);
 
             StringBuilder mysb = new StringBuilder();
             mysb.AppendLine(@"<script language=""javascript"" type=""text/javascript"">");
