@@ -4,7 +4,6 @@
  * opening call must therefore be matched by one closing call.
  */
 using System.Linq;
-using System.Text;
 using System.Web.Mvc;
 namespace System.Web.Mvc.Html
 {

@@ -6,7 +6,6 @@
  * checked nodes. Results are plain strings, so a view has to write them out without HTML encoding.
  */
 using System;
-using System.Collections.Generic;
 using System.Text;
 
 namespace System.Web.Mvc.Html
